@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.Purchasing;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Static hub between the round, grid, launcher and UI; subscribers must unsubscribe, as Game does

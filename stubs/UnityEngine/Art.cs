@@ -1,0 +1,461 @@
+// Stand-in for the Unity engine's art components (no Unity code; written for this project's callers). Art is a
+// blank placeholder: nothing is drawn; an Animation plays its named clips for their length (a clip that is not
+// there finishes at once), an Animator keeps its parameters and is never mid-transition, a particle system is
+// alive for its duration plus its particles' lifetime.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public WrapMode wrapMode { get; set; }
+
+        /// <summary>Puts the object in the pose of this clip at time: a placeholder clip holds no curves.</summary>
+        public void SampleAnimation(GameObject go, float time) { }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        [SerializeField] private List<AnimationClip> m_Clips = new List<AnimationClip>();
+        [SerializeField] private AnimationClip m_Clip;
+        [NonSerialized] private AnimationClip m_playing;
+        [NonSerialized] private float m_endTime;
+
+        public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
+
+        public bool playAutomatically { get; set; } = true;
+
+        public bool isPlaying { get { return m_playing != null && Time.time < m_endTime; } }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            clip.name = newName;
+            m_Clips.RemoveAll(c => c.name == newName);
+            m_Clips.Add(clip);
+        }
+
+        public AnimationClip GetClip(string name) { return m_Clips.Find(c => c != null && c.name == name); }
+
+        public bool IsPlaying(string name) { return isPlaying && m_playing.name == name; }
+
+        public bool Play() { return m_Clip != null && Play(m_Clip.name); }
+
+        public bool Play(string animation)
+        {
+            AnimationClip c = GetClip(animation);
+            m_playing = c;
+            m_endTime = Time.time + (c != null ? c.length : 0f);
+            return c != null;
+        }
+
+        public void Stop() { m_playing = null; }
+
+        public void Stop(string name)
+        {
+            if (m_playing != null && m_playing.name == name)
+            {
+                m_playing = null;
+            }
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public bool loop { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public int shortNameHash { get; internal set; }
+
+        public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash; }
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        [NonSerialized] private readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
+
+        public float speed { get; set; } = 1f;
+
+        /// <summary>A stable hash of the name (FNV-1a), the same in every run.</summary>
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                uint hash = 2166136261;
+                foreach (byte b in Encoding.UTF8.GetBytes(name))
+                {
+                    hash = (hash ^ b) * 16777619;
+                }
+                return (int)hash;
+            }
+        }
+
+        public void SetTrigger(int id) { m_parameters[id] = true; }
+
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+
+        public void ResetTrigger(int id) { m_parameters[id] = false; }
+
+        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+
+        public void SetInteger(int id, int value) { m_parameters[id] = value; }
+
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+
+        public int GetInteger(int id) { return m_parameters.TryGetValue(id, out object v) && v is int i ? i : 0; }
+
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+
+        public void SetBool(int id, bool value) { m_parameters[id] = value; }
+
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+
+        public bool GetBool(int id) { return m_parameters.TryGetValue(id, out object v) && v is bool b && b; }
+
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+
+        public void SetFloat(int id, float value) { m_parameters[id] = value; }
+
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+
+        public float GetFloat(int id) { return m_parameters.TryGetValue(id, out object v) && v is float f ? f : 0f; }
+
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        /// <summary>A placeholder controller: the current state has always played to its end.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = 1f }; }
+    }
+
+    public enum GradientMode
+    {
+        Blend,
+        Fixed
+    }
+
+    [Serializable]
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+
+        public GradientColorKey(Color col, float time)
+        {
+            color = col;
+            this.time = time;
+        }
+    }
+
+    [Serializable]
+    public struct GradientAlphaKey
+    {
+        public float alpha;
+        public float time;
+
+        public GradientAlphaKey(float alpha, float time)
+        {
+            this.alpha = alpha;
+            this.time = time;
+        }
+    }
+
+    [Serializable]
+    public class Gradient
+    {
+        [SerializeField] private GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        [SerializeField] private GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+        public GradientMode mode { get; set; }
+
+        public GradientColorKey[] colorKeys { get { return m_ColorKeys; } set { m_ColorKeys = value; } }
+
+        public GradientAlphaKey[] alphaKeys { get { return m_AlphaKeys; } set { m_AlphaKeys = value; } }
+
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+        {
+            m_ColorKeys = colorKeys;
+            m_AlphaKeys = alphaKeys;
+        }
+
+        public Color Evaluate(float time)
+        {
+            Color c = Color.white;
+            if (m_ColorKeys.Length > 0)
+            {
+                c = m_ColorKeys[0].color;
+                for (int i = 1; i < m_ColorKeys.Length; ++i)
+                {
+                    GradientColorKey a = m_ColorKeys[i - 1], b = m_ColorKeys[i];
+                    if (time >= b.time)
+                    {
+                        c = b.color;
+                    }
+                    else if (time > a.time)
+                    {
+                        c = mode == GradientMode.Fixed ? b.color : Color.Lerp(a.color, b.color, (time - a.time) / (b.time - a.time));
+                        break;
+                    }
+                }
+            }
+            float alpha = 1f;
+            if (m_AlphaKeys.Length > 0)
+            {
+                alpha = m_AlphaKeys[0].alpha;
+                for (int i = 1; i < m_AlphaKeys.Length; ++i)
+                {
+                    GradientAlphaKey a = m_AlphaKeys[i - 1], b = m_AlphaKeys[i];
+                    if (time >= b.time)
+                    {
+                        alpha = b.alpha;
+                    }
+                    else if (time > a.time)
+                    {
+                        alpha = mode == GradientMode.Fixed ? b.alpha : Mathf.Lerp(a.alpha, b.alpha, (time - a.time) / (b.time - a.time));
+                        break;
+                    }
+                }
+            }
+            c.a = alpha;
+            return c;
+        }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public struct MinMaxGradient
+        {
+            public MinMaxGradient(Gradient gradient)
+            {
+                this.gradient = gradient;
+                color = gradient != null ? gradient.Evaluate(0f) : Color.white;
+            }
+
+            public MinMaxGradient(Color color)
+            {
+                gradient = null;
+                this.color = color;
+            }
+
+            public Gradient gradient { get; set; }
+            public Color color { get; set; }
+        }
+
+        /// <summary>Writes through to its particle system, as the engine's module does.</summary>
+        public struct MainModule
+        {
+            private readonly ParticleSystem m_system;
+
+            internal MainModule(ParticleSystem system) { m_system = system; }
+
+            public MinMaxGradient startColor { get { return m_system.m_startColor; } set { m_system.m_startColor = value; } }
+            public float duration { get { return m_system.m_duration; } set { m_system.m_duration = value; } }
+            public bool loop { get { return m_system.m_loop; } set { m_system.m_loop = value; } }
+            public float startLifetime { get { return m_system.m_startLifetime; } set { m_system.m_startLifetime = value; } }
+            public bool playOnAwake { get { return m_system.m_playOnAwake; } set { m_system.m_playOnAwake = value; } }
+        }
+
+        private MinMaxGradient m_startColor = new MinMaxGradient(Color.white);
+        private float m_duration = 1f;
+        private bool m_loop;
+        private float m_startLifetime = 1f;
+        private bool m_playOnAwake = true;
+        [NonSerialized] private bool m_playing;
+        [NonSerialized] private bool m_emitting;
+        [NonSerialized] private float m_startTime;
+        [NonSerialized] private float m_stopTime;
+
+        public MainModule main { get { return new MainModule(this); } }
+
+        public bool isPlaying { get { return m_playing && IsAlive(false); } }
+
+        public bool isEmitting { get { return m_emitting && Time.time < EmissionEnd; } }
+
+        public bool isStopped { get { return !IsAlive(false); } }
+
+        public float time
+        {
+            get { return m_playing ? Mathf.Min(Time.time - m_startTime, m_loop ? float.MaxValue : m_duration) : 0f; }
+            set { m_startTime = Time.time - value; }
+        }
+
+        private void OnEnable()
+        {
+            if (m_playOnAwake)
+            {
+                Play(false);
+            }
+        }
+
+        private IEnumerable<ParticleSystem> Systems(bool withChildren)
+        {
+            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+        }
+
+        public void Play(bool withChildren = true)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+            {
+                if (!ps.isEmitting)
+                {
+                    ps.m_playing = true;
+                    ps.m_emitting = true;
+                    ps.m_startTime = Time.time;
+                }
+            }
+        }
+
+        public void Stop(bool withChildren = true)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+            {
+                if (ps.m_emitting)
+                {
+                    ps.m_emitting = false;
+                    ps.m_stopTime = Time.time;
+                }
+            }
+        }
+
+        public void Clear(bool withChildren = true)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+            {
+                if (!ps.m_emitting)
+                {
+                    ps.m_playing = false;
+                }
+            }
+        }
+
+        /// <summary>When the last particle is emitted: the end of the duration, or the stop.</summary>
+        private float EmissionEnd
+        {
+            get
+            {
+                float end = m_loop ? float.MaxValue : m_startTime + m_duration;
+                return m_emitting ? end : Mathf.Min(end, m_stopTime);
+            }
+        }
+
+        public bool IsAlive(bool withChildren = true)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+            {
+                if (ps.m_playing && Time.time < ps.EmissionEnd + ps.m_startLifetime)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public Material material { get; set; }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public int sortingOrder { get; set; }
+        public int sortingLayerID { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+    }
+
+    public sealed class TrailRenderer : Renderer
+    {
+        public Gradient colorGradient { get; set; } = new Gradient();
+        public float time { get; set; } = 5f;
+        public bool emitting { get; set; } = true;
+
+        public void Clear() { }
+    }
+
+    public enum TextAnchor
+    {
+        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
+    }
+
+    public sealed class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+        public Color color { get; set; } = Color.white;
+        public float characterSize { get; set; } = 1f;
+        public int fontSize { get; set; }
+        public TextAnchor anchor { get; set; }
+    }
+
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
+
+        public static Shader Find(string name) { return new Shader { name = name }; }
+
+        public static int PropertyToID(string name)
+        {
+            if (!s_ids.TryGetValue(name, out int id))
+            {
+                id = s_ids.Count + 1;
+                s_ids[name] = id;
+            }
+            return id;
+        }
+    }
+
+    public class Material : Object
+    {
+        [NonSerialized] private readonly Dictionary<int, object> m_values = new Dictionary<int, object>();
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            foreach (KeyValuePair<int, object> pair in source.m_values)
+            {
+                m_values[pair.Key] = pair.Value;
+            }
+        }
+
+        public Shader shader { get; set; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public int renderQueue { get; set; } = 3000;
+
+        public bool HasProperty(string name) { return true; }
+
+        public bool HasProperty(int id) { return true; }
+
+        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
+
+        public void SetFloat(int id, float value) { m_values[id] = value; }
+
+        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
+
+        public float GetFloat(int id) { return m_values.TryGetValue(id, out object v) && v is float f ? f : 0f; }
+
+        public void SetColor(string name, Color value) { m_values[Shader.PropertyToID(name)] = value; }
+
+        public Color GetColor(string name) { return m_values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Color c ? c : Color.white; }
+    }
+}
