@@ -88,7 +88,6 @@ namespace UnityEngine
     {
         internal bool m_isDone;
         internal float m_progress;
-        internal Action m_activate;
         private bool m_allowSceneActivation = true;
 
         public bool isDone { get { return m_isDone; } }
