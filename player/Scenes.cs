@@ -15,6 +15,15 @@ public static class Scenes
     /// <summary>scn_boot: the Boot object and the boot-time managers.</summary>
     public static void BuildBoot()
     {
+        AddGamePool();
+    }
+
+    /// <summary>The pool of game objects, kept across scene loads.</summary>
+    public static GamePool AddGamePool()
+    {
+        GameObject go = new GameObject("GamePool");
+        go.AddComponent<DontDestroyOnLoad>();
+        return go.AddComponent<GamePool>();
     }
 
     /// <summary>scn_game: FlowManager with the menus and popups, and the game.</summary>

@@ -71,6 +71,15 @@ namespace UnityEngine
         /// <summary>Called at each reset, so that the other stand-ins clear their own state.</summary>
         public static event Action ResetHooks;
 
+        /// <summary>An asset object (a prefab): inactive and in no scene, so scene loads and unloads leave it alone.</summary>
+        public static GameObject CreatePrefab(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            go.MoveToScene(0);
+            return go;
+        }
+
         public static void RegisterScene(string name, Action build) { SceneManager.Register(name, build); }
 
         /// <summary>Runs one frame of dt seconds of real time.</summary>
