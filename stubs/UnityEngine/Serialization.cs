@@ -132,6 +132,12 @@ namespace UnityEngine
                 {
                     ApplyDefaults(value, depth + 1);
                 }
+                else if (t.IsValueType && !IsStub(t) && IsSerializableValue(t))
+                {
+                    // A struct is filled in a boxed copy, then written back.
+                    ApplyDefaults(value, depth + 1);
+                    f.SetValue(obj, value);
+                }
                 else if (value is IList list && !(value is string))
                 {
                     Type element = t.IsArray ? t.GetElementType() : (t.IsGenericType ? t.GetGenericArguments()[0] : null);
