@@ -1,4 +1,3 @@
-using Lorrorio.GMF.Flow.ComponentExtensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using Lorrorio.GMF.GameFlow;
 
 using UnityEngine;
 using UnityEngine.EventSystems;
