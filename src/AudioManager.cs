@@ -1,5 +1,4 @@
 using Lorrorio.Core;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Audio;
 

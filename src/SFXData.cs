@@ -1,6 +1,5 @@
 using System;
 using Lorrorio.Core;
-using SimpleJSON;
 using UnityEngine;
 
 /// <summary>
