@@ -31,7 +31,7 @@ public static class Program
         return 0;
     }
 
-    /// <summary>A fresh engine with the game's scenes registered and scn_boot loaded.</summary>
+    /// <summary>A fresh engine on the data folder and platform, then the boot.</summary>
     public static void Start(string dataFolder, string platform = null)
     {
         EngineHost.Reset(dataFolder);
@@ -39,6 +39,12 @@ public static class Program
         {
             Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform, true);
         }
+        Boot();
+    }
+
+    /// <summary>Registers the game's scenes and loads scn_boot, as the Unity player does at start.</summary>
+    public static void Boot()
+    {
         Scenes.Register();
         SceneManager.LoadScene(Scenes.Boot);
         EngineHost.Step(FrameTime);

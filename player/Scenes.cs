@@ -1,5 +1,7 @@
 // The two scenes of the game, built in code as the Unity scenes would hold them.
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Purchasing;
 
 public static class Scenes
 {
@@ -12,10 +14,54 @@ public static class Scenes
         EngineHost.RegisterScene(Game, BuildGame);
     }
 
-    /// <summary>scn_boot: the Boot object and the boot-time managers.</summary>
+    public const string UnlockEndlessProduct = "com.studio.ringmerge.unlock_endless";
+    public const string RemoveAdsProduct = "com.studio.ringmerge.remove_ads";
+
+    /// <summary>scn_boot: the Boot object and the boot-time managers, one object each.</summary>
     public static void BuildBoot()
     {
+        new GameObject("Boot").AddComponent<Boot>()
+            .Set("_localizationFile", Resources.Load<TextAsset>("Localization"))
+            .Set("_timeout", 5f);
+        Manager<Profile>();
+        Manager<LiveBalancingManager>();
+        Manager<AdsManager>();
+        Manager<SocialManager>();
+        Manager<FacebookManager>();
+        IAPData unlockEndless = Product(UnlockEndlessProduct, false);
+        Manager<IAPManager>().Set("_iapDataArray", new[] { unlockEndless, Product(RemoveAdsProduct, true) });
+        Manager<LocalNotificationsManager>();
+        Manager<SceneLoader>();
+        Manager<TimeManager>();
+        AudioMixer mixer = new AudioMixer("Master");
+        Manager<AudioManager>()
+            .Set("_mixer", mixer)
+            .Set("_gameSnapshot", new AudioMixerSnapshot(mixer, "Game"))
+            .Set("_menuSnapshot", new AudioMixerSnapshot(mixer, "Menu"))
+            .Set("_pauseSnapshot", new AudioMixerSnapshot(mixer, "Pause"))
+            .Set("_transitionDuration", 0.5f);
+        Manager<MusicPlayer>()
+            .Set("_clips", new[] { AudioClip.Create("music_1", 30 * 44100, 2, 44100, false), AudioClip.Create("music_2", 30 * 44100, 2, 44100, false) })
+            .Set("_musicGroup", new AudioMixerGroup(mixer, "Music"));
+        Manager<SFXPlayer>()
+            .Set("_gameGroup", new AudioMixerGroup(mixer, "Game"))
+            .Set("_menuGroup", new AudioMixerGroup(mixer, "Menu"));
         AddGamePool();
+    }
+
+    private static T Manager<T>() where T : Component
+    {
+        return new GameObject(typeof(T).Name).AddComponent<T>();
+    }
+
+    private static IAPData Product(string id, bool removesAds)
+    {
+        IAPData data = ScriptableObject.CreateInstance<IAPData>();
+        data.name = id;
+        data.ProductID = id;
+        data.ProductType = ProductType.NonConsumable;
+        data.RemovesAds = removesAds;
+        return data;
     }
 
     /// <summary>The pool of game objects, kept across scene loads.</summary>

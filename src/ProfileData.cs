@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// What the game keeps about the player between sessions. JsonUtility keeps neither a DateTime nor
-/// the wallet's dictionary, so the time stamps are stored as ticks and the wallet as its balances.
+/// What the game keeps about the player between sessions. JsonUtility does not keep a DateTime, so
+/// the time stamps are stored as ticks; nor the wallet's dictionary, which nothing reads back.
 /// </summary>
 [Serializable]
-public class ProfileData : ISerializationCallbackReceiver
+public class ProfileData
 {
 	public int XP;
 	public int GameCount;
@@ -36,17 +36,10 @@ public class ProfileData : ISerializationCallbackReceiver
 
 	[SerializeField]
 	private bool _unlockedEndless;
-	/// <summary>
-	/// Kept apart from the unlock itself, so a bought unlock can be told from one earned by XP.
-	/// </summary>
-	[SerializeField]
-	private bool _purchasedEndless;
 	[SerializeField]
 	private long _todayTimeStamp;
 	[SerializeField]
 	private long _freeEndlessGameTimeStamp;
-	[SerializeField]
-	private CurrencyAmount[] _walletBalances;
 
 	public int TotalGameCount
 	{
@@ -71,12 +64,11 @@ public class ProfileData : ISerializationCallbackReceiver
 	}
 
 	/// <summary>
-	/// purchased is false for an unlock earned by XP.
+	/// purchased is false for an unlock earned by XP; either way endless stays unlocked.
 	/// </summary>
 	public void UnlockEndless(bool purchased)
 	{
 		_unlockedEndless = true;
-		_purchasedEndless |= purchased;
 	}
 
 	/// <summary>
@@ -86,24 +78,5 @@ public class ProfileData : ISerializationCallbackReceiver
 	{
 		int count = endless ? EndlessGameCount : GameCount;
 		return count > 0 ? (endless ? EndlessScoreSum : ScoreSum) / count : 0;
-	}
-
-	public void OnBeforeSerialize()
-	{
-		Currency[] currencies = (Currency[])Enum.GetValues(typeof(Currency));
-		_walletBalances = new CurrencyAmount[currencies.Length];
-		for (int i = 0; i < currencies.Length; ++i)
-		{
-			_walletBalances[i] = new CurrencyAmount(currencies[i], Wallet.Get(currencies[i]));
-		}
-	}
-
-	public void OnAfterDeserialize()
-	{
-		Wallet = new Wallet();
-		for (int i = 0; i < _walletBalances.Length; ++i)
-		{
-			Wallet.Add(_walletBalances[i]);
-		}
 	}
 }

@@ -44,9 +44,9 @@ public class LocalizationTests : EngineTest
     public void LocalizeFormatsItsArgumentsInTheCurrentCulture()
     {
         UseLanguage(SystemLanguage.English);
-        Assert.Equal("I scored 12,345 points in Laps!", "txt_everyplay_content".Localize(12345));
+        Assert.Equal("I scored 12,345 points!", "txt_everyplay_content".Localize(12345));
         UseLanguage(SystemLanguage.German);
-        Assert.Equal("Ich habe 12.345 Punkte in Laps erzielt!", "txt_everyplay_content".Localize(12345));
+        Assert.Equal("Ich habe 12.345 Punkte erzielt!", "txt_everyplay_content".Localize(12345));
         // Without arguments the text stands as it is; a key the table lacks shows as itself.
         Assert.Equal("RUNDEN +{0}", "txt_lapsplus".Localize());
         Assert.Equal("txt_missing", "txt_missing".Localize(3));

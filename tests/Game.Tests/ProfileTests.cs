@@ -22,11 +22,13 @@ public class ProfileTests : EngineTest
         ++_saves;
     }
 
-    /// <summary>A fresh boot from the same data folder: a new engine and a new Profile object.</summary>
+    /// <summary>A fresh boot of the game from the same data folder.</summary>
     private Profile Reboot()
     {
         EngineHost.Reset(DataFolder);
-        return new GameObject("Profile").AddComponent<Profile>();
+        Program.Boot();
+        EngineHost.Run(1f);
+        return Profile.Instance;
     }
 
     [Fact]
@@ -40,7 +42,6 @@ public class ProfileTests : EngineTest
         data.RemovedAds = true;
         data.UnlockEndless(false);
         data.TodayTimeStamp = new DateTime(2026, 5, 4, 13, 30, 0);
-        data.Wallet.Add(new CurrencyAmount(Currency.soft, 100));
         data.GameInProgress.Valid = true;
         data.GameInProgress.MultiplierTimer = 2.5f;
         data.GameInProgress.GridBallDataIdx.AddRange(new[] { 0, -1, 3 });
@@ -55,7 +56,6 @@ public class ProfileTests : EngineTest
         Assert.True(data.RemovedAds);
         Assert.True(data.UnlockedEndless);
         Assert.Equal(new DateTime(2026, 5, 4, 13, 30, 0), data.TodayTimeStamp);
-        Assert.Equal(100, data.Wallet.Get(Currency.soft));
         Assert.True(data.GameInProgress.Valid);
         Assert.Equal(2.5f, data.GameInProgress.MultiplierTimer);
         Assert.Equal(new[] { 0, -1, 3 }, data.GameInProgress.GridBallDataIdx);
