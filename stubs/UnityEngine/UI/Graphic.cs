@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's UI Graphic (no Unity code; written for this project's callers). Nothing is drawn.
+// Stand-in for the Unity engine's UI Graphic (no Unity code; written for this project's callers). Nothing is drawn:
+// the dirty marks and the mesh fill do nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -14,5 +15,11 @@ namespace UnityEngine.UI
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        public virtual void SetVerticesDirty() { }
+
+        public virtual void SetMaterialDirty() { }
+
+        protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
     }
 }

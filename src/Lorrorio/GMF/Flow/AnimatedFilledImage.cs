@@ -171,8 +171,8 @@ namespace Lorrorio.GMF.Flow {
 
       _sequence = DOTween.Sequence().SetRecyclable(true);
       // The restore at time 0 also runs on every loop iteration, resetting an origin that Follow
-      // mode flipped.
-      _sequence.InsertCallback(0, RestoreImageFillSettings);
+      // mode flipped; the fill then goes back to the starting amount, which each cycle starts from.
+      _sequence.InsertCallback(0, () => { RestoreImageFillSettings(); SetFill(_startingFillAmount); });
 
       _sequence.Insert(0, DOTween.To(GetFill, SetFill, _targetFillAmount, _stepTime).SetEase(_ease));
       switch (_animationMode) {

@@ -277,9 +277,9 @@ namespace Lorrorio.GMF.Flow
         /// </summary>
         public void RestartCooldown()
         {
-            // Moving to the end position restarts the countdown; only the position changes, so
+            // Moving back to the start position restarts the countdown; only the position changes, so
             // callbacks that have already fired are not replayed.
-            UpdateSequence(1f);
+            UpdateSequence(0f);
         }
 
         /// <summary>
@@ -452,9 +452,9 @@ namespace Lorrorio.GMF.Flow
                 }
             }
 
-            // Text
+            // Text, unless DisplayMode is None
             _cachedTime = _cooldownTime;
-            if (_displayText)
+            if (_displayText && _displayMode != CooldownValueDisplayMode.None)
             {
                 _cooldownSequence.OnUpdate(() =>
                 {
@@ -497,9 +497,12 @@ namespace Lorrorio.GMF.Flow
                 }
             }
 
-            if (!_displayText)
+            // With DisplayMode None no text is wanted, so none is looked for (a label is left alone).
+            if (!_displayText && _displayMode != CooldownValueDisplayMode.None)
             {
-                Text[] texts = gameObject.GetComponentsOnlyInFirstChildren<Text>(true);
+                // The text sits under the image (see the class summary), so every descendant is
+                // searched, including inactive ones, and the first Text found is taken.
+                Text[] texts = gameObject.GetComponentsInChildren<Text>(true);
                 if (texts.Length > 0)
                 {
                     _displayText = texts[0];

@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Lorrorio.GMF.Flow
 {

@@ -537,11 +537,10 @@ namespace Lorrorio.GMF.Flow
 		{
 			float time = immediate ? 0f : from.Time;
 			float delay = immediate ? 0f : from.Delay;
-			Vector3 originalRotation = rt.localEulerAngles;
-			// FastBeyond360 lets the tween return through more than a full turn instead of taking
-			// the shortest path. For example, an Euler of 720 spins twice.
+			// Turning back by the offset itself, in local axes, goes through all of it, past a full
+			// turn if need be. For example, an Euler of 720 spins twice.
 			rt.localEulerAngles += from.Value.Euler;
-			return rt.DOLocalRotate(originalRotation, time, RotateMode.FastBeyond360).SetDelay(delay).SetEase(from.Ease);
+			return rt.DOLocalRotate(-from.Value.Euler, time, RotateMode.LocalAxisAdd).SetDelay(delay).SetEase(from.Ease);
 		}
 
 		/// <summary>
@@ -798,7 +797,7 @@ namespace Lorrorio.GMF.Flow
 		{
 			float time = immediate ? 0f : to.Time;
 			float delay = immediate ? 0f : to.Delay;
-			Vector3 newRotation = to.Value.Euler - rt.localEulerAngles;
+			Vector3 newRotation = to.Value.Euler - rt.eulerAngles;
 			return rt.DORotate(newRotation, time, RotateMode.WorldAxisAdd).SetDelay(delay).SetEase(to.Ease);
 		}
 
@@ -1110,7 +1109,7 @@ namespace Lorrorio.GMF.Flow
 		{
 			rt.localEulerAngles = rotation.From;
 			float dur = TimeForLoop(rotation.Loop, rotation.Time);
-			return rt.DOLocalRotate(rotation.To, dur, RotateMode.LocalAxisAdd)
+			return rt.DOLocalRotate(rotation.To - rotation.From, dur, RotateMode.LocalAxisAdd)
 				.SetDelay(rotation.Delay)
 				.SetEase(rotation.EaseFunc)
 				.SetLoops(rotation.Infinite ? int.MaxValue : rotation.LoopIterations, rotation.Loop);
@@ -1158,7 +1157,7 @@ namespace Lorrorio.GMF.Flow
 		{
 			rt.eulerAngles = rotation.From;
 			float dur = TimeForLoop(rotation.Loop, rotation.Time);
-			return rt.DORotate(rotation.To, dur, RotateMode.WorldAxisAdd)
+			return rt.DORotate(rotation.To - rotation.From, dur, RotateMode.WorldAxisAdd)
 				.SetDelay(rotation.Delay)
 				.SetEase(rotation.EaseFunc)
 				.SetLoops(rotation.Infinite ? int.MaxValue : rotation.LoopIterations, rotation.Loop);
