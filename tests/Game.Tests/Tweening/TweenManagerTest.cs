@@ -1,6 +1,3 @@
-// TweenManager.cs names UIState (KillTween) and UIDialog (DelayedAction), which need the UI state system
-// (UIManager); until that is in the build, TweenManager.cs and this test stay out. Then delete this #if.
-#if UI_STATE_SYSTEM
 using Lorrorio.GMF.Flow;
 using Lorrorio.GMF.Flow.Internal;
 using UnityEngine;
@@ -13,6 +10,8 @@ public class TweenManagerTest : UiTest
         RectTransform screen = (RectTransform)Ui("Screen", null, new Vector2(1000, 1600)).transform;
         GameObject go = Ui("Panel", screen, new Vector2(400, 300), typeof(CanvasGroup), typeof(UIState));
         group = go.GetComponent<CanvasGroup>();
+        // The state registers and shows on its first frame; the tweens under test start after.
+        Frames(1);
         return (RectTransform)go.transform;
     }
 
@@ -100,4 +99,3 @@ public class TweenManagerTest : UiTest
         Assert.True(called);
     }
 }
-#endif

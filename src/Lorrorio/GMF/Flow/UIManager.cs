@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 
 namespace Lorrorio.GMF.Flow
@@ -19,6 +20,8 @@ namespace Lorrorio.GMF.Flow
         private static readonly Dictionary<string, UIState> _states = new Dictionary<string, UIState>();
         private static readonly HashSet<UIState> _shown = new HashSet<UIState>();
         private static readonly HashSet<UIState> _hidden = new HashSet<UIState>();
+        // The end of the transition each state is running.
+        private static readonly Dictionary<UIState, Action> _running = new Dictionary<UIState, Action>();
         private static readonly HashSet<IBlockerRequestor> _blockers = new HashSet<IBlockerRequestor>();
         private static readonly List<UIDialog> _dialogs = new List<UIDialog>();
         private static readonly Queue<KeyValuePair<UIDialog, UIDialogData>> _queuedDialogs = new Queue<KeyValuePair<UIDialog, UIDialogData>>();
@@ -115,6 +118,7 @@ namespace Lorrorio.GMF.Flow
             }
             _shown.Remove(state);
             _hidden.Remove(state);
+            _running.Remove(state);
         }
 
         internal static UIState Find(UIStateReference reference)
@@ -144,8 +148,7 @@ namespace Lorrorio.GMF.Flow
                 StateReferenceEventDispatcher.RaiseWillShowStateReference(state.StateReference);
             }
             state.gameObject.SetActive(true);
-            TweenManager.KillTween(state);
-            TweenManager.StartTween(state.TransitionIn, state.TimeScale, immediate, () =>
+            Run(state, end => TweenManager.StartTween(state.TransitionIn, state.TimeScale, immediate, end), () =>
             {
                 if (callbacks)
                 {
@@ -183,8 +186,7 @@ namespace Lorrorio.GMF.Flow
                 StateReferenceEventDispatcher.RaiseWillHideStateReference(state.StateReference);
             }
             _shown.Remove(state);
-            TweenManager.KillTween(state);
-            TweenManager.StartTween(state.TransitionOut, state.TimeScale, immediate, () =>
+            Run(state, end => TweenManager.StartTween(state.TransitionOut, state.TimeScale, immediate, end), () =>
             {
                 if (callbacks)
                 {
@@ -200,6 +202,34 @@ namespace Lorrorio.GMF.Flow
                     done();
                 }
             });
+        }
+
+        /// <summary>
+        /// Stops what the state is running, whose end then still runs, and starts the next
+        /// transition; its end runs once, when the transition has finished or is stopped in turn.
+        /// </summary>
+        private static void Run(UIState state, Action<TweenCallback> start, Action end)
+        {
+            Action previous;
+            _running.TryGetValue(state, out previous);
+            _running.Remove(state);
+            TweenManager.KillTween(state);
+            if (previous != null)
+            {
+                previous();
+            }
+            Action finish = null;
+            finish = () =>
+            {
+                Action current;
+                if (_running.TryGetValue(state, out current) && current == finish)
+                {
+                    _running.Remove(state);
+                    end();
+                }
+            };
+            _running[state] = finish;
+            start(() => finish());
         }
 
         public static void ShowLoadingScreen(LoadingScreen loadingScreen)
