@@ -61,7 +61,7 @@ public class ProgressBar : MonoBehaviour {
 		Animating = false;
 	}
 
-	private void SetValue01(float value01) {
+	public void SetValue01(float value01) {
 		switch(_type) {
 			case Type.filled: {
 				_image.fillAmount = value01;

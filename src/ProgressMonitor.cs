@@ -58,7 +58,7 @@ public class ProgressMonitor : MonoBehaviour {
             _animator.SetInteger(_lapsParam, _laps);
             // Every lap change, even from Setup's setters, reports back to the game so it can
             // check progress.
-            _game.UpdateGameInProgress();
+            _game.UpdateGameInProgress(_laps >= 0);
         }
     }
 

@@ -57,6 +57,15 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 
+        /// <summary>Sizes the rect to the sprite's own size; with no sprite nothing changes.</summary>
+        public void SetNativeSize()
+        {
+            if (m_Sprite != null)
+            {
+                rectTransform.sizeDelta = m_Sprite.rect.size;
+            }
+        }
+
         /// <summary>Changing the method puts the origin back to 0, as the engine does.</summary>
         public FillMethod fillMethod
         {
