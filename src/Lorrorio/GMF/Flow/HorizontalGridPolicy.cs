@@ -20,7 +20,7 @@ namespace Lorrorio.GMF.Flow
 
         public sealed override Vector2? Direction
         {
-            get { return _direction == HorizontalDirection.LeftToRight ? Vector2.left : Vector2.right; }
+            get { return _direction == HorizontalDirection.Left ? Vector2.left : Vector2.right; }
         }
 
         public sealed override UIDragMode? Drag
