@@ -9,8 +9,11 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
+        [SerializeField] private Material m_Material;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+
+        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
 
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
