@@ -29,7 +29,8 @@ public static class Scenes
         Manager<SocialManager>();
         Manager<FacebookManager>();
         IAPData unlockEndless = Product(UnlockEndlessProduct, false);
-        Manager<IAPManager>().Set("_iapDataArray", new[] { unlockEndless, Product(RemoveAdsProduct, true) });
+        IAPManager iap = Manager<IAPManager>().Set("_iapDataArray", new[] { unlockEndless, Product(RemoveAdsProduct, true) });
+        iap.gameObject.AddComponent<IAPListener>().Set("_unlockEndlessIAPData", unlockEndless);
         Manager<LocalNotificationsManager>();
         Manager<SceneLoader>();
         Manager<TimeManager>();

@@ -69,7 +69,7 @@ public class MenuMain : Menu
 
     protected override void OnAwake()
     {
-        this.UIState.OnStart = Profile.Instance.Data.GameInProgress.Valid ? UIState.ActionOnStart.ShowImmediate : UIState.ActionOnStart.Show;
+        this.UIState.OnStart = Profile.Instance.Data.GameInProgress.Valid ? Lorrorio.GMF.Flow.UIState.ActionOnStart.ShowImmediate : Lorrorio.GMF.Flow.UIState.ActionOnStart.Show;
 
         MusicPlayer.Instance.Play( 1.0f, 0.5f );
     }

@@ -4,6 +4,7 @@ using Facebook.Unity;
 using PlatformNotifications;
 using PlatformRecording;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -103,5 +104,31 @@ public class BootTests : EngineTest
         Assert.False(result);
         Assert.False(TimeManager.Instance.IsPaused);
         Assert.False(AudioListener.pause);
+    }
+
+    [Fact]
+    public void APaidPurchaseIsCountedAppliedAndSaved()
+    {
+        Boot();
+        int saves = 0;
+        Action saved = () => saves++;
+        SystemEvents.OnSaveProfile += saved;
+        IAPManager.Instance.Purchase(Scenes.RemoveAdsProduct);
+        EngineHost.Run(0.2f);
+        Assert.False(Profile.Instance.Data.RemovedAds);
+
+        StandInStore.SucceedNextPurchase();
+        IAPManager.Instance.Purchase(Scenes.RemoveAdsProduct);
+        EngineHost.Run(0.2f);
+        Assert.True(Profile.Instance.Data.RemovedAds);
+        Assert.False(Profile.Instance.Data.UnlockedEndless);
+        StandInStore.SucceedNextPurchase();
+        IAPManager.Instance.Purchase(Scenes.UnlockEndlessProduct);
+        EngineHost.Run(0.2f);
+        SystemEvents.OnSaveProfile -= saved;
+        ProfileData data = Profile.Instance.Data;
+        Assert.Equal(2, data.IAPCount);
+        Assert.True(data.UnlockedEndless);
+        Assert.Equal(2, saves);
     }
 }
