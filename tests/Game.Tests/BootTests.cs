@@ -4,18 +4,11 @@ using Facebook.Unity;
 using PlatformNotifications;
 using PlatformRecording;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BootTests : EngineTest
 {
-    private static void Boot()
-    {
-        Program.Boot();
-        EngineHost.Run(1f);
-    }
-
     [Fact]
     public void BootBringsUpTheServicesAndHandsOverToTheGameScene()
     {
@@ -48,11 +41,11 @@ public class BootTests : EngineTest
     [Fact]
     public void ASecondBootReadsTheProfileAndTheSavedLanguage()
     {
-        Boot();
+        BootGame();
         LocalSettings.Language = SystemLanguage.German;
         EngineHost.QuitApplication();
         EngineHost.Reset(DataFolder);
-        Boot();
+        BootGame();
         Assert.Equal("Ja", "txt_yes".Localize());
         Assert.False(Profile.Instance.IsNew);
         Assert.Equal(2, Profile.Instance.Data.SessionCount);
@@ -62,7 +55,7 @@ public class BootTests : EngineTest
     [Fact]
     public void ARewardedVideoHoldsTheGameUntilTheRewardAndTheCloseHaveCome()
     {
-        Boot();
+        BootGame();
         int calls = 0;
         bool rewarded = false;
         Action<IronSourcePlacement> onReward = p => Assert.Equal(0, calls);
@@ -82,7 +75,7 @@ public class BootTests : EngineTest
     [Fact]
     public void AVideoClosedBeforeItsRewardCompletesOnTheReward()
     {
-        Boot();
+        BootGame();
         int calls = 0;
         AdsManager.Instance.ShowRewardedVideo("rewarded_gamestart", ok => calls++);
         // The SDK may send the close first.
@@ -97,38 +90,12 @@ public class BootTests : EngineTest
     [Fact]
     public void WithNoVideoTheShowFailsAtOnce()
     {
-        Boot();
+        BootGame();
         AdsManager.Instance.ShowRewardedVideo("rewarded_gamestart", ok => { });
         bool? result = null;
         AdsManager.Instance.ShowRewardedVideo("rewarded_gamestart_forced", ok => result = ok);
         Assert.False(result);
         Assert.False(TimeManager.Instance.IsPaused);
         Assert.False(AudioListener.pause);
-    }
-
-    [Fact]
-    public void APaidPurchaseIsCountedAppliedAndSaved()
-    {
-        Boot();
-        int saves = 0;
-        Action saved = () => saves++;
-        SystemEvents.OnSaveProfile += saved;
-        IAPManager.Instance.Purchase(Scenes.RemoveAdsProduct);
-        EngineHost.Run(0.2f);
-        Assert.False(Profile.Instance.Data.RemovedAds);
-
-        StandInStore.SucceedNextPurchase();
-        IAPManager.Instance.Purchase(Scenes.RemoveAdsProduct);
-        EngineHost.Run(0.2f);
-        Assert.True(Profile.Instance.Data.RemovedAds);
-        Assert.False(Profile.Instance.Data.UnlockedEndless);
-        StandInStore.SucceedNextPurchase();
-        IAPManager.Instance.Purchase(Scenes.UnlockEndlessProduct);
-        EngineHost.Run(0.2f);
-        SystemEvents.OnSaveProfile -= saved;
-        ProfileData data = Profile.Instance.Data;
-        Assert.Equal(2, data.IAPCount);
-        Assert.True(data.UnlockedEndless);
-        Assert.Equal(2, saves);
     }
 }

@@ -26,6 +26,13 @@ public abstract class EngineTest : IDisposable
         Assert.Empty(thrown);
     }
 
+    /// <summary>Starts the game as the player does (scn_boot and its services) and lets the boot run.</summary>
+    protected static void BootGame()
+    {
+        Program.Boot();
+        EngineHost.Run(1f);
+    }
+
     /// <summary>Steps n frames of 1/30 s.</summary>
     protected static void Frames(int n)
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -5,16 +6,11 @@ using Xunit;
 
 public class IAPTests : EngineTest
 {
-    private readonly List<(IAPData data, bool success)> _completed = new List<(IAPData, bool)>();
-    private readonly IAPData _removeAds = Data("com.studio.game.removeads", true);
-    private readonly IAPData _unlockEndless = Data("com.studio.game.unlockendless", false);
-    private readonly IAPManager _iap;
+    private readonly List<(string product, bool success)> _completed = new List<(string, bool)>();
 
     public IAPTests()
     {
         SystemEvents.OnPurchaseComplete += OnPurchaseComplete;
-        _iap = SceneObjects.Make<IAPManager>("_iapDataArray", new[] { _removeAds, _unlockEndless });
-        Frames(1);
     }
 
     public override void Dispose()
@@ -23,53 +19,55 @@ public class IAPTests : EngineTest
         base.Dispose();
     }
 
-    private void OnPurchaseComplete(IAPData data, bool success) { _completed.Add((data, success)); }
-
-    private static IAPData Data(string id, bool removesAds)
-    {
-        IAPData data = ScriptableObject.CreateInstance<IAPData>();
-        data.ProductID = id;
-        data.ProductType = ProductType.NonConsumable;
-        data.RemovesAds = removesAds;
-        return data;
-    }
+    private void OnPurchaseComplete(IAPData data, bool success) { _completed.Add((data.ProductID, success)); }
 
     [Fact]
-    public void ProductsAreInitialisedWithPrices()
+    public void ProductsAreInitialisedWithPricesAndAPurchaseAnswersUnpaid()
     {
-        Assert.True(_iap.IsInitialized);
-        Product product = _iap.GetProduct(_unlockEndless.ProductID);
+        BootGame();
+        Product product = IAPManager.Instance.GetProduct(Scenes.UnlockEndlessProduct);
         Assert.True(product.availableToPurchase);
         Assert.Equal("$0.99", product.metadata.localizedPriceString);
-    }
 
-    [Fact]
-    public void APurchaseAnswersUnpaid()
-    {
-        _iap.Purchase(_removeAds.ProductID);
+        IAPManager.Instance.Purchase(Scenes.RemoveAdsProduct);
         Frames(1);
-
-        Assert.Equal(new[] { (_removeAds, false) }, _completed);
+        Assert.Equal(new[] { (Scenes.RemoveAdsProduct, false) }, _completed);
+        Assert.False(Profile.Instance.Data.RemovedAds);
     }
 
     [Fact]
-    public void APaidPurchaseWithTheStoresReceiptCompletes()
+    public void APaidPurchaseIsCountedAppliedAndSaved()
     {
+        BootGame();
+        int saves = 0;
+        Action saved = () => saves++;
+        SystemEvents.OnSaveProfile += saved;
         StandInStore.SucceedNextPurchase();
-        _iap.Purchase(_unlockEndless.ProductID);
-        Frames(1);
-
-        Assert.Equal(new[] { (_unlockEndless, true) }, _completed);
+        IAPManager.Instance.Purchase(Scenes.RemoveAdsProduct);
+        EngineHost.Run(0.2f);
+        Assert.True(Profile.Instance.Data.RemovedAds);
+        Assert.False(Profile.Instance.Data.UnlockedEndless);
+        StandInStore.SucceedNextPurchase();
+        IAPManager.Instance.Purchase(Scenes.UnlockEndlessProduct);
+        EngineHost.Run(0.2f);
+        SystemEvents.OnSaveProfile -= saved;
+        ProfileData data = Profile.Instance.Data;
+        Assert.Equal(new[] { (Scenes.RemoveAdsProduct, true), (Scenes.UnlockEndlessProduct, true) }, _completed);
+        Assert.Equal(2, data.IAPCount);
+        Assert.True(data.UnlockedEndless);
+        Assert.Equal(2, saves);
     }
 
     [Fact]
     public void AReceiptTheStoreDidNotIssueFailsValidation()
     {
-        StandInStore.DeliverForgedPurchase(_removeAds.ProductID, "{\"Store\":\"GooglePlay\",\"TransactionID\":\"GPA.1234\",\"Payload\":\"{}\"}");
+        BootGame();
+        StandInStore.DeliverForgedPurchase(Scenes.RemoveAdsProduct, "{\"Store\":\"GooglePlay\",\"TransactionID\":\"GPA.1234\",\"Payload\":\"{}\"}");
         Frames(1);
 
-        Assert.Equal(new[] { (_removeAds, false) }, _completed);
+        Assert.Equal(new[] { (Scenes.RemoveAdsProduct, false) }, _completed);
         Assert.Contains("Error: Invalid receipt, not unlocking content", EngineHost.Log);
+        Assert.Equal(0, Profile.Instance.Data.IAPCount);
     }
 
     [Theory]
@@ -78,8 +76,9 @@ public class IAPTests : EngineTest
     public void RestorePurchasesRunsOnIPhoneOnly(RuntimePlatform platform, bool restores)
     {
         Application.platform = platform;
+        BootGame();
 
-        _iap.RestorePurchases();
+        IAPManager.Instance.RestorePurchases();
         Frames(1);
 
         Assert.Equal(restores, EngineHost.Log.Exists(l => l.StartsWith("RestorePurchases continuing: True")));

@@ -9,7 +9,8 @@ public class SceneLoaderTests : EngineTest
     {
         EngineHost.RegisterScene("scn_a", () => new GameObject("A"));
         EngineHost.RegisterScene("scn_b", () => new GameObject("B"));
-        SceneLoader loader = SceneObjects.Make<SceneLoader>();
+        BootGame();
+        SceneLoader loader = SceneLoader.Instance;
         List<string> done = new List<string>();
 
         loader.Load("scn_a", true, () => done.Add("loaded a, b there: " + (GameObject.Find("B") != null)));

@@ -10,10 +10,8 @@ public class SocialManagerTests : EngineTest
     public void AchievementsAndScoresReachTheServiceUnderThePlatformsId(RuntimePlatform platform, string achievement, string leaderboard)
     {
         Application.platform = platform;
-        SocialManager social = SceneObjects.Make<SocialManager>();
-        social.Init();
-        Frames(1);
-        Assert.True(social.IsAvailable);
+        BootGame();
+        SocialManager social = SocialManager.Instance;
 
         social.CompleteAchievement("laps.merge_5", "ACHIEVEMENT_ID_MERGE_5");
         social.SubmitScore("laps.high_score", "LEADERBOARD_ID_HIGH_SCORE", 1200, 7);
@@ -28,12 +26,12 @@ public class SocialManagerTests : EngineTest
     [Fact]
     public void CallsBeforeSignInAreDropped()
     {
-        SocialManager social = SceneObjects.Make<SocialManager>();
-        social.Init();
+        Program.Boot();
+        SocialManager.Instance.Init();
+        Assert.False(SocialManager.Instance.IsAvailable);
 
-        Assert.False(social.IsAvailable);
-        social.CompleteAchievement("laps.merge_5", "ACHIEVEMENT_ID_MERGE_5");
-        social.SubmitScore("laps.endless", "LEADERBOARD_ID_ENDLESS", 300);
+        SocialManager.Instance.CompleteAchievement("laps.merge_5", "ACHIEVEMENT_ID_MERGE_5");
+        SocialManager.Instance.SubmitScore("laps.endless", "LEADERBOARD_ID_ENDLESS", 300);
         Frames(1);
 
         Assert.Empty(SocialService.Achievements);

@@ -11,11 +11,13 @@ public class TimeManagerTests : EngineTest
         SystemEvents.OnTimeScale += onTimeScale;
         try
         {
-            TimeManager time = SceneObjects.Make<TimeManager>();
+            BootGame();
+            TimeManager time = TimeManager.Instance;
+            float step = Time.fixedDeltaTime;
 
             time.SetTimeScale(0.5f);
             Assert.Equal(0.5f, Time.timeScale);
-            Assert.Equal(0.01f, Time.fixedDeltaTime, 5);
+            Assert.Equal(step * 0.5f, Time.fixedDeltaTime, 5);
             Assert.Equal(1, raised);
 
             time.Pause();

@@ -28,7 +28,7 @@ public class TabViewTest : UiTest
         _scroll.viewport = _viewport;
         _scroll.content = (RectTransform)content.transform;
         TabView view = root.AddComponent<TabView>();
-        SceneObjects.Set(view, "_tabsSection", tabs.transform, "_scroll", _scroll, "_contentDirection", direction);
+        view.Set("_tabsSection", tabs.transform).Set("_scroll", _scroll).Set("_contentDirection", direction);
         content.GetComponent<TabViewContentLayout>().TabView = view;
         Frames(1);
     }
