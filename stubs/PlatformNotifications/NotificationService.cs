@@ -29,8 +29,6 @@ namespace PlatformNotifications
 
         public static bool IsRegistered { get; private set; }
 
-        public static IReadOnlyList<ScheduledNotification> Scheduled { get { return s_scheduled; } }
-
         /// <summary>Asks leave to notify: granted.</summary>
         public static void Register()
         {

@@ -33,9 +33,6 @@ namespace PlatformRecording
 
         public static bool IsRecording { get { return s_current != null; } }
 
-        /// <summary>Every finished recording, the last one last.</summary>
-        public static IReadOnlyList<Recording> Recordings { get { return s_recordings; } }
-
         public static void Initialize()
         {
             IsSupported = true;

@@ -26,13 +26,6 @@ namespace UnityEngine
         ChineseTraditional, Unknown
     }
 
-    public enum NetworkReachability
-    {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
-    }
-
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
@@ -41,22 +34,9 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
 
-        public static bool isEditor { get { return false; } }
-
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-        }
-
         public static int targetFrameRate { get; set; } = -1;
 
-        public static bool runInBackground { get; set; }
-
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
-
         public static string productName { get { return "Game"; } }
-
-        public static string companyName { get { return "Studio"; } }
 
         public static string version { get { return "1.0"; } }
 
@@ -67,10 +47,6 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Folder("persistent"); } }
 
         public static string temporaryCachePath { get { return Folder("cache"); } }
-
-        public static string dataPath { get { return System.AppContext.BaseDirectory; } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets"); } }
 
         private static string Folder(string name)
         {

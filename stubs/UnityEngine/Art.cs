@@ -8,19 +8,9 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
-    }
-
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
 
         /// <summary>Puts the object in the pose of this clip at time: a placeholder clip holds no curves.</summary>
         public void SampleAnimation(GameObject go, float time) { }
@@ -35,8 +25,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
 
-        public bool playAutomatically { get; set; } = true;
-
         public bool isPlaying { get { return m_playing != null && Time.time < m_endTime; } }
 
         public void AddClip(AnimationClip clip, string newName)
@@ -47,8 +35,6 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) { return m_Clips.Find(c => c != null && c.name == name); }
-
-        public bool IsPlaying(string name) { return isPlaying && m_playing.name == name; }
 
         public bool Play() { return m_Clip != null && Play(m_Clip.name); }
 
@@ -77,8 +63,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public int shortNameHash { get; internal set; }
-
-        public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash; }
     }
 
     public sealed class Animator : Behaviour
@@ -183,12 +167,6 @@ namespace UnityEngine
 
         public GradientAlphaKey[] alphaKeys { get { return m_AlphaKeys; } set { m_AlphaKeys = value; } }
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = colorKeys;
-            m_AlphaKeys = alphaKeys;
-        }
-
         public Color Evaluate(float time)
         {
             Color c = Color.white;
@@ -263,7 +241,6 @@ namespace UnityEngine
             public float duration { get { return m_system.m_duration; } set { m_system.m_duration = value; } }
             public bool loop { get { return m_system.m_loop; } set { m_system.m_loop = value; } }
             public float startLifetime { get { return m_system.m_startLifetime; } set { m_system.m_startLifetime = value; } }
-            public bool playOnAwake { get { return m_system.m_playOnAwake; } set { m_system.m_playOnAwake = value; } }
         }
 
         private MinMaxGradient m_startColor = new MinMaxGradient(Color.white);
@@ -281,8 +258,6 @@ namespace UnityEngine
         public bool isPlaying { get { return m_playing && IsAlive(false); } }
 
         public bool isEmitting { get { return m_emitting && Time.time < EmissionEnd; } }
-
-        public bool isStopped { get { return !IsAlive(false); } }
 
         public float time
         {
@@ -368,26 +343,21 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class TrailRenderer : Renderer
     {
         public Gradient colorGradient { get; set; } = new Gradient();
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
 
         public void Clear() { }
     }
@@ -403,7 +373,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float characterSize { get; set; } = 1f;
         public int fontSize { get; set; }
-        public TextAnchor anchor { get; set; }
     }
 
     public class Shader : Object
@@ -440,7 +409,6 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public int renderQueue { get; set; } = 3000;
 
         public bool HasProperty(string name) { return true; }
 

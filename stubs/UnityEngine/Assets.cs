@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public byte[] bytes { get { return m_bytes; } }
 
-        public long dataSize { get { return m_bytes.Length; } }
-
         public override string ToString() { return text; }
     }
 

@@ -36,8 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t) { return m_gameObject.tag == t; }
-
         public T GetComponent<T>()
         {
             foreach (Component c in m_gameObject.m_components)
@@ -60,12 +58,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -141,14 +133,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (Component c in m_gameObject.m_components.ToArray())
-            {
-                Messages.Send(c, methodName, value);
-            }
         }
     }
 

@@ -94,8 +94,6 @@ namespace UnityEngine
 
         public float progress { get { return m_progress; } }
 
-        public int priority { get; set; }
-
         public bool allowSceneActivation
         {
             get { return m_allowSceneActivation; }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
 
         private static void Write(string prefix, object message)
         {
@@ -40,14 +39,6 @@ namespace UnityEngine
         {
             EngineHost.ReportException(exception);
             Write("Exception: ", exception);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                LogError("Assertion failed");
-            }
         }
     }
 }

@@ -63,8 +63,6 @@ namespace UnityEngine
 
         public Scene scene { get { return new Scene(m_transform.root.m_gameObject.m_sceneHandle); } }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SetActive(bool value)
         {
             if (value == m_activeSelf || m_destroyed)

@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public static int touchCount { get { return s_touches.Length; } }
 
-        public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
-
         public static Touch GetTouch(int index) { return s_touches[index]; }
 
         public static Vector3 mousePosition { get; private set; } = new Vector3(-1f, -1f, 0f);
@@ -48,11 +46,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 
-        public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-
-        public static bool anyKey { get { return s_held.Count > 0 || s_touches.Length > 0; } }
 
         /// <summary>Host: a touch that begins on the next frame and ends on the one after.</summary>
         internal static void Tap(Vector2 position)

@@ -9,7 +9,5 @@ namespace UnityEngine
         private static readonly string[] s_layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(s_layers, layerName); }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_layers.Length ? s_layers[layer] : ""; }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -49,7 +48,5 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.m_methodName == methodName); }
 
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value); }
 
-        public static void SetFloat(string key, float value) { Set(key, value); }
-
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -37,28 +35,9 @@ namespace UnityEngine
             return s_values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return s_values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return s_values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        }
-
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            s_values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            s_values.Clear();
-            Save();
         }
     }
 }

@@ -13,14 +13,6 @@ namespace UnityEngine
             Vertical
         }
 
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
-        }
-
         private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         private Vector2 m_AnchoredPosition;
@@ -32,16 +24,6 @@ namespace UnityEngine
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_localPosition.z); }
-            set
-            {
-                m_AnchoredPosition = value;
-                m_localPosition.z = value.z;
-            }
-        }
 
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 

@@ -27,7 +27,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
 
         public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
@@ -55,9 +54,7 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public int cullingMask { get; set; } = -1;
         public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; }
 
         public static Camera main
         {

@@ -29,8 +29,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnCanvasHierarchyChanged() { }
 
         public virtual bool IsActive() { return isActiveAndEnabled; }
-
-        public bool IsDestroyed() { return this == null; }
     }
 
     public class EventSystem : UIBehaviour
@@ -41,10 +39,6 @@ namespace UnityEngine.EventSystems
         {
             get { return s_systems.Count > 0 ? s_systems[s_systems.Count - 1] : null; }
         }
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         protected override void OnEnable() { s_systems.Add(this); }
 

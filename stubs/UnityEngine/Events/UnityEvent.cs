@@ -44,8 +44,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
         }
 
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-
         protected void Add(Delegate call) { Calls.Add(call); }
 
         protected void Remove(Delegate call) { Calls.Remove(call); }

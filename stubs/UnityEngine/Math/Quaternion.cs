@@ -172,33 +172,6 @@ namespace UnityEngine
             return r.normalized;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            double dot = Dot(a, b);
-            float sign = 1f;
-            if (dot < 0.0)
-            {
-                dot = -dot;
-                sign = -1f;
-            }
-            if (dot > 0.9995)
-            {
-                return LerpUnclamped(a, b, t);
-            }
-            double theta = Math.Acos(dot);
-            double sinTheta = Math.Sin(theta);
-            float wa = (float)(Math.Sin((1.0 - t) * theta) / sinTheta);
-            float wb = sign * (float)(Math.Sin(t * theta) / sinTheta);
-            Quaternion r = new Quaternion(
-                wa * a.x + wb * b.x,
-                wa * a.y + wb * b.y,
-                wa * a.z + wb * b.z,
-                wa * a.w + wb * b.w);
-            return r.normalized;
-        }
-
         public Quaternion normalized => Normalize(this);
 
         public void Normalize()

@@ -89,16 +89,6 @@ namespace UnityEngine
             }
         }
 
-        // Setting the center moves the rect and keeps its size.
-        public Vector2 center
-        {
-            get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
-        }
 
         public Vector2 min
         {

@@ -28,9 +28,6 @@ namespace UnityEngine.Purchasing
             };
         }
 
-        /// <summary>The price the store lists for a product (DefaultPrice, in USD, unless set here).</summary>
-        public static void SetPrice(string productId, decimal price) { s_prices[productId] = price; }
-
         /// <summary>For a test's own call only: the next purchase is paid and reaches ProcessPurchase with a receipt
         /// that this store issued.</summary>
         public static void SucceedNextPurchase() { s_succeedNext = true; }

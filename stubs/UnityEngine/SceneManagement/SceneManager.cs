@@ -29,8 +29,6 @@ namespace UnityEngine.SceneManagement
 
         public bool isLoaded { get { return Data != null && Data.loaded; } }
 
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-
         public bool IsValid() { return Data != null; }
 
         public GameObject[] GetRootGameObjects()
@@ -126,8 +124,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount { get { return s_scenes.Count; } }
-
-        public static int sceneCountInBuildSettings { get { return s_buildOrder.Count; } }
 
         public static Scene GetSceneAt(int index) { return new Scene(s_scenes[index].handle); }
 

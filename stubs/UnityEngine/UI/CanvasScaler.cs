@@ -39,7 +39,6 @@ namespace UnityEngine.UI
         public ScreenMatchMode screenMatchMode { get; set; }
         public float matchWidthOrHeight { get; set; }
         public float referencePixelsPerUnit { get; set; } = 100f;
-        public float dynamicPixelsPerUnit { get; set; } = 1f;
     }
 
     public class GraphicRaycaster : UIBehaviour
