@@ -169,44 +169,28 @@ namespace UnityEngine
 
         public Color Evaluate(float time)
         {
-            Color c = Color.white;
-            if (m_ColorKeys.Length > 0)
-            {
-                c = m_ColorKeys[0].color;
-                for (int i = 1; i < m_ColorKeys.Length; ++i)
-                {
-                    GradientColorKey a = m_ColorKeys[i - 1], b = m_ColorKeys[i];
-                    if (time >= b.time)
-                    {
-                        c = b.color;
-                    }
-                    else if (time > a.time)
-                    {
-                        c = mode == GradientMode.Fixed ? b.color : Color.Lerp(a.color, b.color, (time - a.time) / (b.time - a.time));
-                        break;
-                    }
-                }
-            }
-            float alpha = 1f;
-            if (m_AlphaKeys.Length > 0)
-            {
-                alpha = m_AlphaKeys[0].alpha;
-                for (int i = 1; i < m_AlphaKeys.Length; ++i)
-                {
-                    GradientAlphaKey a = m_AlphaKeys[i - 1], b = m_AlphaKeys[i];
-                    if (time >= b.time)
-                    {
-                        alpha = b.alpha;
-                    }
-                    else if (time > a.time)
-                    {
-                        alpha = mode == GradientMode.Fixed ? b.alpha : Mathf.Lerp(a.alpha, b.alpha, (time - a.time) / (b.time - a.time));
-                        break;
-                    }
-                }
-            }
-            c.a = alpha;
+            Color c = Sample(m_ColorKeys.Length, i => m_ColorKeys[i].time, i => m_ColorKeys[i].color, Color.Lerp, time, Color.white);
+            c.a = Sample(m_AlphaKeys.Length, i => m_AlphaKeys[i].time, i => m_AlphaKeys[i].alpha, Mathf.Lerp, time, 1f);
             return c;
+        }
+
+        /// <summary>The value at time between the keys around it (the next key's, in Fixed mode).</summary>
+        private T Sample<T>(int count, Func<int, float> keyTime, Func<int, T> keyValue, Func<T, T, float, T> lerp, float time, T none)
+        {
+            T value = count > 0 ? keyValue(0) : none;
+            for (int i = 1; i < count; ++i)
+            {
+                float from = keyTime(i - 1), to = keyTime(i);
+                if (time >= to)
+                {
+                    value = keyValue(i);
+                }
+                else if (time > from)
+                {
+                    return mode == GradientMode.Fixed ? keyValue(i) : lerp(keyValue(i - 1), keyValue(i), (time - from) / (to - from));
+                }
+            }
+            return value;
         }
     }
 
