@@ -1,0 +1,9 @@
+using UnityEngine.EventSystems;
+
+namespace Lorrorio.GMF.Flow
+{
+    public interface IListViewController
+    {
+        void OnItemClicked(ListViewItemBase item, PointerEventData eventData);
+    }
+}
