@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace Lorrorio.GMF.Flow.Internal
 {
@@ -8,16 +7,7 @@ namespace Lorrorio.GMF.Flow.Internal
     /// local space.
     /// </summary>
     [Serializable]
-    public class FromTop : ITween
+    public class FromTop : Channel
     {
-        [SerializeField] private bool _enabled;
-        [SerializeField] private TimeData _timing = new TimeData();
-        [SerializeField] private EaseData _ease = new EaseData();
-
-        public bool Enabled { get { return _enabled; } set { _enabled = value; } }
-
-        public TimeData Timing { get { return _timing; } }
-
-        public EaseData Ease { get { return _ease; } }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Lorrorio.GMF.Flow.Internal
@@ -7,44 +6,12 @@ namespace Lorrorio.GMF.Flow.Internal
     /// <summary>
     /// Scale channel of a StateLoop: scales between From and To (offsets in the additive space),
     /// looping.
-    /// Time and Delay read through to Timing, Loop, Infinite and LoopIterations to Looping, EaseFunc to
-    /// Ease.
     /// </summary>
     [Serializable]
-    public class LoopScale : ITween, ISpace, ILoopTag
+    public class LoopScale : LoopChannel<Vector3>, ISpace
     {
-        [SerializeField] private bool _enabled;
         [SerializeField] private Space _space;
-        [SerializeField] private Vector3 _from;
-        [SerializeField] private Vector3 _to;
-        [SerializeField] private TimeData _timing = new TimeData();
-        [SerializeField] private LoopData _looping = new LoopData();
-        [SerializeField] private EaseData _ease = new EaseData();
-
-        public bool Enabled { get { return _enabled; } set { _enabled = value; } }
 
         public Space Space { get { return _space; } set { _space = value; } }
-
-        public Vector3 From { get { return _from; } set { _from = value; } }
-
-        public Vector3 To { get { return _to; } set { _to = value; } }
-
-        public TimeData Timing { get { return _timing; } }
-
-        public LoopData Looping { get { return _looping; } }
-
-        public EaseData Ease { get { return _ease; } }
-
-        public float Time { get { return _timing.Time; } }
-
-        public float Delay { get { return _timing.Delay; } }
-
-        public LoopType Loop { get { return _looping.Loop; } }
-
-        public bool Infinite { get { return _looping.Infinite; } }
-
-        public int LoopIterations { get { return _looping.LoopIterations; } }
-
-        public Ease EaseFunc { get { return _ease.EaseFunc; } }
     }
 }
