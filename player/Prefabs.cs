@@ -33,4 +33,12 @@ public static class Prefabs
             .Set("_launcherVFX", SceneData.Child<ParticleSystem>(go.transform, "LauncherVFX"))
             .Set("_mergeVFXs", mergeVFXs);
     }
+
+    /// <summary>Content that a prompt shows under its message: a placeholder image.</summary>
+    public static RectTransform PopupContent(string name)
+    {
+        GameObject go = EngineHost.CreatePrefab(name);
+        go.AddComponent<UnityEngine.UI.Image>();
+        return (RectTransform)go.transform;
+    }
 }

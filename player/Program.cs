@@ -65,8 +65,9 @@ public static class Program
                 break;
             case "tap":
                 Vector2 at = words.Length >= 3 ? new Vector2(Number(words, 1, 0f), Number(words, 2, 0f)) : new Vector2(Screen.width / 2f, Screen.height / 2f);
-                EngineHost.Tap(at);
-                EngineHost.Run(2 * FrameTime, FrameTime);
+                int held = Mathf.Max(1, Mathf.RoundToInt(Number(words, 3, 0f) / FrameTime));
+                EngineHost.Tap(at, held);
+                EngineHost.Run((held + 1) * FrameTime, FrameTime);
                 break;
             case "click":
                 if (!EngineHost.Click(string.Join(" ", words, 1, words.Length - 1)))

@@ -17,6 +17,9 @@ public static class Scenes
     public const string UnlockEndlessProduct = "com.studio.ringmerge.unlock_endless";
     public const string RemoveAdsProduct = "com.studio.ringmerge.remove_ads";
 
+    /// <summary>The endless product's asset, which both scenes hold.</summary>
+    private static IAPData s_unlockEndless;
+
     /// <summary>scn_boot: the Boot object and the boot-time managers, one object each.</summary>
     public static void BuildBoot()
     {
@@ -28,9 +31,9 @@ public static class Scenes
         Manager<AdsManager>();
         Manager<SocialManager>();
         Manager<FacebookManager>();
-        IAPData unlockEndless = Product(UnlockEndlessProduct, false);
-        IAPManager iap = Manager<IAPManager>().Set("_iapDataArray", new[] { unlockEndless, Product(RemoveAdsProduct, true) });
-        iap.gameObject.AddComponent<IAPListener>().Set("_unlockEndlessIAPData", unlockEndless);
+        s_unlockEndless = Product(UnlockEndlessProduct, false);
+        IAPManager iap = Manager<IAPManager>().Set("_iapDataArray", new[] { s_unlockEndless, Product(RemoveAdsProduct, true) });
+        iap.gameObject.AddComponent<IAPListener>().Set("_unlockEndlessIAPData", s_unlockEndless);
         Manager<LocalNotificationsManager>();
         Manager<SceneLoader>();
         Manager<TimeManager>();
@@ -76,5 +79,6 @@ public static class Scenes
     /// <summary>scn_game: FlowManager with the menus and popups, and the game.</summary>
     public static void BuildGame()
     {
+        Screens.Build(s_unlockEndless);
     }
 }

@@ -135,8 +135,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A touch at a screen position: it begins on the next frame and ends on the one after.</summary>
-        public static void Tap(Vector2 position) { Input.Tap(position); }
+        /// <summary>A touch at a screen position: it begins on the next frame, is held for heldFrames frames in all and then ends.</summary>
+        public static void Tap(Vector2 position, int heldFrames = 1) { Input.Tap(position, heldFrames); }
 
         /// <summary>A key pressed on the next frame and released on the one after.</summary>
         public static void PressKey(KeyCode key) { Input.PressKey(key); }

@@ -48,10 +48,14 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 
-        /// <summary>Host: a touch that begins on the next frame and ends on the one after.</summary>
-        internal static void Tap(Vector2 position)
+        /// <summary>Host: a touch that begins on the next frame, is held still for heldFrames - 1 more and ends on the one after.</summary>
+        internal static void Tap(Vector2 position, int heldFrames)
         {
             s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 } });
+            for (int i = 1; i < heldFrames; ++i)
+            {
+                s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Stationary, tapCount = 1 } });
+            }
             s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 } });
         }
 

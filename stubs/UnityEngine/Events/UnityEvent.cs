@@ -20,6 +20,7 @@ namespace UnityEngine.Events
     {
         public Object m_Target;
         public string m_MethodName;
+        public object[] m_Arguments;
 
         internal void Invoke(object[] args)
         {
@@ -28,7 +29,7 @@ namespace UnityEngine.Events
                 return;
             }
             MethodInfo m = m_Target.GetType().GetMethod(m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            m?.Invoke(m_Target, m.GetParameters().Length == 0 ? null : args);
+            m?.Invoke(m_Target, m.GetParameters().Length == 0 ? null : m_Arguments.Length > 0 ? m_Arguments : args);
         }
     }
 
@@ -38,10 +39,11 @@ namespace UnityEngine.Events
         [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] private List<Delegate> m_Calls = new List<Delegate>();
 
-        /// <summary>Adds a listener as a scene would save it: the method must be an instance method of a UnityEngine.Object.</summary>
-        public void AddPersistentListener(Delegate call)
+        /// <summary>Adds a listener as a scene would save it: the method must be an instance method of a UnityEngine.Object;
+        /// arguments, when given, are the fixed values the scene passes it.</summary>
+        public void AddPersistentListener(Delegate call, params object[] arguments)
         {
-            m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+            m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name, m_Arguments = arguments });
         }
 
         protected void Add(Delegate call) { Calls.Add(call); }

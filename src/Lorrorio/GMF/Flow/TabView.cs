@@ -163,8 +163,13 @@ namespace Lorrorio.GMF.Flow
                 return;
 
             CurrentIndex = index;
-            _activeTabs[CurrentIndex].Selected = true;
-            ResetPosition();
+            // While the view is inactive it has no active tab: UpdateTabs selects this one when
+            // the tabs come back.
+            if (index < _activeTabs.Length)
+            {
+                _activeTabs[CurrentIndex].Selected = true;
+                ResetPosition();
+            }
         }
 
         public void ResetPosition()
@@ -282,28 +287,35 @@ namespace Lorrorio.GMF.Flow
 
         /// <summary>
         /// Runs when a tab registers or unregisters. It keeps the current tab selected and updates
-        /// its new index. If that tab is now inactive, it falls back to the previous tab.
+        /// its new index. If that tab is now inactive, it falls back to the previous tab. A view
+        /// whose tabs were all inactive selects its current index again, at its page, once they
+        /// are back.
         /// </summary>
         private void UpdateTabs()
         {
             Tab current = null;
 
-            if (CurrentIndex >= 0 && _activeTabs != null)
+            if (CurrentIndex >= 0 && _activeTabs != null && CurrentIndex < _activeTabs.Length)
             {
                 current = _activeTabs[CurrentIndex];
+                current.Selected = false;
             }
 
-            current.Selected = false;
             SetupTabs(false);
 
-            if (current.gameObject.activeInHierarchy)
+            if (current != null && current.gameObject.activeInHierarchy)
             {
                 current.Selected = true;
                 CurrentIndex = current.Index;
             }
-            else
+            else if (current != null && _activeTabs.Length > 0)
             {
                 PreviousTab();
+            }
+            else if (CurrentIndex >= 0 && CurrentIndex < _activeTabs.Length)
+            {
+                _activeTabs[CurrentIndex].Selected = true;
+                ResetPosition();
             }
         }
 
