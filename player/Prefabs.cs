@@ -15,6 +15,23 @@ public static class Prefabs
         return go.AddComponent<AutoVFX>();
     }
 
+    /// <summary>The points a match scores, shown over its slot: back to the pool once its clip has played.</summary>
+    public static PointsVFX PointsVFX()
+    {
+        GameObject go = EngineHost.CreatePrefab("PointsVFX");
+        PointsVFX vfx = go.AddComponent<PointsVFX>();
+        go.GetComponent<Animation>().AddClips(1f, "Anim_PointsVFX_Spawn");
+        return vfx.Set("_texts", new[] { SceneData.Child<TextMesh>(go.transform, "Text") });
+    }
+
+    /// <summary>The laps a match or keep playing adds, shown over the board (an instance of the prefab under parent).</summary>
+    public static LapsVFX LapsVFX(Transform parent)
+    {
+        LapsVFX vfx = SceneData.Child<LapsVFX>(parent, "LapsVFX");
+        vfx.GetComponent<Animation>().AddClips(1f, "Anim_LapsVFX_Show");
+        return vfx.Set("_texts", new[] { SceneData.Child<TextMesh>(vfx.transform, "Text") });
+    }
+
     public static Ball Ball(AutoVFX[] mergeVFXs)
     {
         GameObject go = EngineHost.CreatePrefab("Ball");

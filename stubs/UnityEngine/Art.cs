@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's art components (no Unity code; written for this project's callers). Art is a
 // blank placeholder: nothing is drawn; an Animation plays its named clips for their length (a clip that is not
-// there finishes at once), an Animator keeps its parameters and is never mid-transition, a particle system is
-// alive for its duration plus its particles' lifetime.
+// there finishes at once), an Animator keeps its parameters and is never mid-transition (a trigger given a
+// placeholder state runs it for its length), a particle system is alive for its duration plus its particles'
+// lifetime.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -68,6 +69,9 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         [NonSerialized] private readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
+        [NonSerialized] private readonly Dictionary<int, float> m_stateLengths = new Dictionary<int, float>();
+        [NonSerialized] private AnimatorStateInfo m_state = new AnimatorStateInfo { normalizedTime = 1f };
+        [NonSerialized] private float m_stateStart;
 
         public float speed { get; set; } = 1f;
 
@@ -85,7 +89,18 @@ namespace UnityEngine
             }
         }
 
-        public void SetTrigger(int id) { m_parameters[id] = true; }
+        /// <summary>Host: a placeholder controller state that the trigger starts, running for length seconds of game time.</summary>
+        public void AddState(string trigger, float length) { m_stateLengths[StringToHash(trigger)] = length; }
+
+        public void SetTrigger(int id)
+        {
+            m_parameters[id] = true;
+            if (m_stateLengths.TryGetValue(id, out float length))
+            {
+                m_state = new AnimatorStateInfo { length = length, shortNameHash = id };
+                m_stateStart = Time.time;
+            }
+        }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 
@@ -119,8 +134,13 @@ namespace UnityEngine
 
         public bool IsInTransition(int layerIndex) { return false; }
 
-        /// <summary>A placeholder controller: the current state has always played to its end.</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = 1f }; }
+        /// <summary>The state the last trigger started, played for its length; with none, a state played to its end.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo info = m_state;
+            info.normalizedTime = info.length > 0f ? (Time.time - m_stateStart) / info.length : 1f;
+            return info;
+        }
     }
 
     public enum GradientMode

@@ -11,6 +11,7 @@ namespace UnityEngine
         [NonSerialized] internal bool m_activeSelf = true;
         [NonSerialized] internal int m_sceneHandle;
         [NonSerialized] internal Transform m_transform;
+        [NonSerialized] private readonly List<Type> m_adding = new List<Type>();
 
         public int layer;
         public string tag = "Untagged";
@@ -101,16 +102,19 @@ namespace UnityEngine
             {
                 return m_transform;
             }
+            // Types that require each other (Game and ProgressMonitor) are each added once.
+            m_adding.Add(type);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (r != null && GetComponent(r) == null)
+                    if (r != null && GetComponent(r) == null && !m_adding.Contains(r))
                     {
                         AddComponent(r);
                     }
                 }
             }
+            m_adding.Remove(type);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             Serialization.ApplyDefaults(c);
