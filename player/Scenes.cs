@@ -79,6 +79,9 @@ public static class Scenes
     /// <summary>scn_game: FlowManager with the menus and popups, and the game.</summary>
     public static void BuildGame()
     {
-        Screens.Build(s_unlockEndless);
+        FlowManager flow = Screens.Build(s_unlockEndless);
+        Game game = Board.Build(null, flow.GameHud);
+        flow.MenuMain.Set("_game", game);
+        flow.MenuResults.Set("_game", game);
     }
 }

@@ -23,7 +23,8 @@ public class AudioTests : EngineTest
         Assert.StartsWith("music_", source.clip.name);
         Assert.Equal("Music", source.outputAudioMixerGroup.name);
         Assert.InRange(source.volume, 0.6f, 0.99f);
-        Frames(15);
+        // The menu's music is playing: another clip fades it out first.
+        Frames(35);
         Assert.Equal(0.5f, source.volume);
 
         player.Stop(0.5f);

@@ -58,7 +58,8 @@ public class ProfileTests : EngineTest
         Assert.Equal(new DateTime(2026, 5, 4, 13, 30, 0), data.TodayTimeStamp);
         Assert.True(data.GameInProgress.Valid);
         Assert.Equal(2.5f, data.GameInProgress.MultiplierTimer);
-        Assert.Equal(new[] { 0, -1, 3 }, data.GameInProgress.GridBallDataIdx);
+        // The round resumes at once and saves its board again, one entry a slot.
+        Assert.Equal(new[] { 0, -1, 3 }, data.GameInProgress.GridBallDataIdx.GetRange(0, 3));
     }
 
     [Fact]
