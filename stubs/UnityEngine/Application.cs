@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Application: the platform is a setting (Android by default), the
-// persistent and cache paths lie under the host's data folder, OpenURL and Quit are logged (no Unity code).
+// persistent and cache paths lie under the host's data folder, the streaming assets folder (read-only) beside
+// the game assembly, OpenURL and Quit are logged (no Unity code).
 using System.IO;
 
 namespace UnityEngine
@@ -47,6 +48,8 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Folder("persistent"); } }
 
         public static string temporaryCachePath { get { return Folder("cache"); } }
+
+        public static string streamingAssetsPath { get { return Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets"); } }
 
         private static string Folder(string name)
         {

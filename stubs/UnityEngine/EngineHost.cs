@@ -22,6 +22,9 @@ namespace UnityEngine
         /// <summary>Every message logged through Debug since the last reset.</summary>
         public static readonly List<string> Log = new List<string>();
 
+        /// <summary>The labels that the behaviours' OnGUI drew in the last frame (nothing is shown).</summary>
+        public static readonly List<string> Labels = new List<string>();
+
         /// <summary>Exceptions thrown by the game's messages and coroutines since the last reset.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -101,6 +104,8 @@ namespace UnityEngine
             Coroutines.Tick(false);
             OnFrameUpdate?.Invoke(Time.deltaTime, Time.unscaledDeltaTime);
             Call(all, "LateUpdate");
+            Labels.Clear();
+            Call(all, "OnGUI");
             Coroutines.Tick(true);
             DestroyPending();
         }

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's Resources: reads the Resources/ folder beside the game assembly (no Unity code).
-// A TextAsset comes from any file; a ScriptableObject from NAME.json through JsonUtility.
+// A TextAsset comes from any file; a ScriptableObject from NAME.json through JsonUtility; a Texture2D (a blank
+// placeholder of the image's size) from NAME.png.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 
@@ -66,6 +68,12 @@ namespace UnityEngine
                 ScriptableObject so = ScriptableObject.CreateInstance(type);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 return so;
+            }
+            if (type == typeof(Texture2D) && file.EndsWith(".png"))
+            {
+                // A PNG file's header holds its width and height, big-endian, at bytes 16 and 20.
+                byte[] png = File.ReadAllBytes(file);
+                return new Texture2D(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
             }
             if (type.IsAssignableFrom(typeof(TextAsset)))
             {
