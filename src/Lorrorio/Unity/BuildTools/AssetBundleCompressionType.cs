@@ -1,0 +1,5 @@
+namespace Lorrorio.Unity.BuildTools {
+	public enum AssetBundleCompressionType {
+		None
+	}
+}
