@@ -27,8 +27,8 @@ public static class Board
             .Set("_launcher", BuildLauncher(root.transform, grid, hud))
             .Set("_ballPrefab", Prefabs.Ball(new[] { Prefabs.MergeVFX("MergeVFX"), Prefabs.MergeVFX("ComboVFX") }))
             .Set("_launcherSetupDelay", 0.5f)
-            .Set("_gameOverSFX", Sfx("sfx_gameover", 1f))
-            .Set("_keepPlayingPopupBtnSprite", Sprite.Create(new Texture2D(128, 128) { name = "btn_ad" }, new Rect(0f, 0f, 128f, 128f), new Vector2(0.5f, 0.5f)));
+            .Set("_gameOverSFX", SceneData.Sfx("sfx_gameover"))
+            .Set("_keepPlayingPopupBtnSprite", SceneData.Sprite("btn_ad"));
         root.GetComponent<ProgressMonitor>()
             .Set("_hud", hud)
             .Set("_pointsVFXPrefab", Prefabs.PointsVFX())
@@ -95,15 +95,9 @@ public static class Board
             .Set("_rewindTrail", start.gameObject.AddComponent<TrailRenderer>())
             .Set("_lapMarker", lapMarker.gameObject)
             .Set("_aiming", SceneData.Child<Transform>(start, "Aiming"))
-            .Set("_launchSFX", Sfx("sfx_launch", 0.3f))
-            .Set("_switchSFX", Sfx("sfx_switch", 0.3f))
-            .Set("_rewindSFX", Sfx("sfx_rewind", 0.5f))
-            .Set("_comboSFXs", new[] { Sfx("sfx_combo_1", 0.5f), Sfx("sfx_combo_2", 0.5f), Sfx("sfx_combo_3", 0.5f) });
-    }
-
-    /// <summary>A sound with one placeholder clip of that length.</summary>
-    private static SFXData Sfx(string clip, float seconds)
-    {
-        return new SFXData().Set("_clips", new[] { AudioClip.Create(clip, (int)(seconds * 44100), 1, 44100, false) });
+            .Set("_launchSFX", SceneData.Sfx("sfx_launch"))
+            .Set("_switchSFX", SceneData.Sfx("sfx_switch"))
+            .Set("_rewindSFX", SceneData.Sfx("sfx_rewind"))
+            .Set("_comboSFXs", new[] { SceneData.Sfx("sfx_combo_1"), SceneData.Sfx("sfx_combo_2"), SceneData.Sfx("sfx_combo_3") });
     }
 }
