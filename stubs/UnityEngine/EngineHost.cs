@@ -126,7 +126,8 @@ namespace UnityEngine
 
         private static void Call(Component[] all, string message)
         {
-            foreach (Component c in all)
+            // A behaviour enabled during the pass joins the next one, as the engine's update lists do.
+            foreach (Component c in Array.FindAll(all, Running))
             {
                 if (c.m_started && Running(c))
                 {
