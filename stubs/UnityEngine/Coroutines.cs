@@ -197,6 +197,9 @@ namespace UnityEngine
                 Finish(c);
                 return;
             }
+            // Waiting routines resume in the order they yielded, as the engine's delayed calls do.
+            s_running.Remove(c);
+            s_running.Add(c);
             object w = c.m_routine.Current;
             c.m_waitFrame = Time.frameCount;
             if (w is WaitForSeconds s)
