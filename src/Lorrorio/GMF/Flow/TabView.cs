@@ -339,7 +339,7 @@ namespace Lorrorio.GMF.Flow
         {
             Tweening = true;
 
-            CurrentTween = DOTween.To(() => NormalizedPosition, x => NormalizedPosition = x, to, _transitionTime).OnComplete(() =>
+            CurrentTween = DOTween.To(() => NormalizedPosition, x => NormalizedPosition = x, to, _transitionTime).SetUpdate(UpdateType.Normal, true).OnComplete(() =>
             {
                 Tweening = false;
             });
