@@ -182,8 +182,8 @@ public class Game : MonoBehaviour
 			var popup = SingletonBehaviour<FlowManager>.Instance.PopupHelp;
 			popup.Setup(pd.Page);
 			SingletonBehaviour<FlowManager>.Instance.ShowPopup(popup);
-			// Waits until no popup is showing, that is, until the help popup is closed.
-			while (!SingletonBehaviour<FlowManager>.Instance.IsCurrentPopup(null))
+			// Waits until the help popup is closed and hidden, so the snapshot it restores comes before the game's.
+			while (!SingletonBehaviour<FlowManager>.Instance.IsCurrentPopup(null) || SingletonBehaviour<FlowManager>.Instance.IsInTransition)
 			{
 				yield return null;
 			}
