@@ -33,6 +33,23 @@ public abstract class EngineTest : IDisposable
         EngineHost.Run(1f);
     }
 
+    /// <summary>Boots as the player does and waits for the main menu.</summary>
+    protected static void BootToMenu()
+    {
+        Program.Boot();
+        EngineHost.Run(3f);
+    }
+
+    /// <summary>Runs the player's commands, then what `show` prints.</summary>
+    protected static string Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Assert.True(Program.Run(command));
+        }
+        return Show.Describe();
+    }
+
     /// <summary>Steps n frames of 1/30 s.</summary>
     protected static void Frames(int n)
     {

@@ -9,22 +9,6 @@ using Xunit;
 /// <summary>scn_game's menus and popups, driven by the player's commands.</summary>
 public class ScreensTests : EngineTest
 {
-    /// <summary>Boots as the player does and waits for the main menu.</summary>
-    private static void BootToMenu()
-    {
-        Program.Boot();
-        EngineHost.Run(3f);
-    }
-
-    private static string Run(params string[] commands)
-    {
-        foreach (string command in commands)
-        {
-            Assert.True(Program.Run(command));
-        }
-        return Show.Describe();
-    }
-
     private static string Shown(string popup)
     {
         return Show.Describe().Split('\n').First(line => line.StartsWith("popup")).Trim();
