@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's EventSystem, ExecuteEvents and UIBehaviour (no Unity code; written for this
-// project's callers). A raycast hits the active raycast targets whose screen rect holds the pointer, top-most first.
+// project's callers). A raycast hits the active raycast targets whose screen rect holds the pointer (and lies inside
+// any RectMask2D above them), top-most first.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -84,6 +85,11 @@ namespace UnityEngine.EventSystems
             }
             CanvasGroup group = t.GetComponent<CanvasGroup>();
             if (group != null && group.enabled && !group.blocksRaycasts)
+            {
+                return;
+            }
+            RectMask2D mask = t.GetComponent<RectMask2D>();
+            if (mask != null && mask.enabled && !Contains((RectTransform)t, position))
             {
                 return;
             }

@@ -5,7 +5,13 @@ using UnityEngine.EventSystems;
 /// <summary>An engine test with a screen canvas to put UI objects on and pointer events to send them.</summary>
 public abstract class UiTest : EngineTest
 {
-    protected readonly RectTransform Canvas = (RectTransform)new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+    protected readonly RectTransform Canvas;
+
+    /// <summary>Made once the engine is fresh (field initializers run before the base constructor resets it).</summary>
+    protected UiTest()
+    {
+        Canvas = (RectTransform)new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+    }
 
     /// <summary>An active UI object of that size under parent (the canvas when null), with the components.</summary>
     protected GameObject Ui(string name, Transform parent, Vector2 size, params Type[] components)
