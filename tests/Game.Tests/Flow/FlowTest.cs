@@ -1,6 +1,10 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using Lorrorio.GMF.Flow;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 
 /// <summary>A UI test with an event system, prefabs (held under an inactive object, as assets are) and clicks at screen points.</summary>
 public abstract class FlowTest : UiTest
@@ -35,5 +39,32 @@ public abstract class FlowTest : UiTest
         Vector3[] corners = new Vector3[4];
         ((RectTransform)c.transform).GetWorldCorners(corners);
         return (corners[0] + corners[2]) / 2f;
+    }
+
+    /// <summary>
+    /// The flow engine starts as the first scene loads, from the shipped configuration with this boot data;
+    /// the canvas, prefabs and event system are kept across that load.
+    /// </summary>
+    protected void StartFlow(BootSequenceData boot = null, bool screenManager = false)
+    {
+        // Each run starts with fresh statics in the engine; the dispatchers' lookup cache is the one that
+        // would outlive the engine's reset here.
+        IDictionary cache = (IDictionary)typeof(GlobalEventDispatcherBase<StateReferenceEventDispatcher, IStateReferenceEventHandler>)
+            .GetField("sCachedDispatchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        cache.Clear();
+        Resources.Load<FlowEngineConfiguration>("FlowConfiguration_DoNotDelete").Set("_bootDataBuild", boot).Set("_screenManagerEnabled", screenManager);
+        foreach (Transform t in new[] { Canvas, _prefabs, EventSystem.current.transform })
+        {
+            Object.DontDestroyOnLoad(t.gameObject);
+        }
+        EngineHost.RegisterScene("flow-first", () => new GameObject("First"));
+        SceneManager.LoadScene("flow-first");
+        Frames(1);
+    }
+
+    /// <summary>A state reference as the configuration holds one.</summary>
+    protected static UIStateReference Ref(string id)
+    {
+        return JsonUtility.FromJson<UIStateReference>("{\"_name\":\"" + id + "\",\"_id\":\"" + id + "\"}");
     }
 }
