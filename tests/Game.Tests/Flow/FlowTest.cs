@@ -6,7 +6,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
-/// <summary>A UI test with an event system, prefabs (held under an inactive object, as assets are) and clicks at screen points.</summary>
+/// <summary>
+/// A UI test with an event system, prefabs (held under an inactive object, as assets are) and clicks at screen points; the
+/// canvas, prefabs and event system are kept across scene loads.
+/// </summary>
 public abstract class FlowTest : UiTest
 {
     private readonly Transform _prefabs;
@@ -15,7 +18,11 @@ public abstract class FlowTest : UiTest
     {
         _prefabs = new GameObject("[Prefabs]").transform;
         _prefabs.gameObject.SetActive(false);
-        new GameObject("EventSystem", typeof(EventSystem));
+        GameObject eventSystem = new GameObject("EventSystem", typeof(EventSystem));
+        foreach (GameObject kept in new[] { Canvas.gameObject, _prefabs.gameObject, eventSystem })
+        {
+            Object.DontDestroyOnLoad(kept);
+        }
     }
 
     /// <summary>An active object that runs only once cloned.</summary>
@@ -42,8 +49,7 @@ public abstract class FlowTest : UiTest
     }
 
     /// <summary>
-    /// The flow engine starts as the first scene loads, from the shipped configuration with this boot data;
-    /// the canvas, prefabs and event system are kept across that load.
+    /// The flow engine starts as the first scene loads, from the shipped configuration with this boot data.
     /// </summary>
     protected void StartFlow(BootSequenceData boot = null, bool screenManager = false)
     {
@@ -53,10 +59,6 @@ public abstract class FlowTest : UiTest
             .GetField("sCachedDispatchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         cache.Clear();
         Resources.Load<FlowEngineConfiguration>("FlowConfiguration_DoNotDelete").Set("_bootDataBuild", boot).Set("_screenManagerEnabled", screenManager);
-        foreach (Transform t in new[] { Canvas, _prefabs, EventSystem.current.transform })
-        {
-            Object.DontDestroyOnLoad(t.gameObject);
-        }
         EngineHost.RegisterScene("flow-first", () => new GameObject("First"));
         SceneManager.LoadScene("flow-first");
         Frames(1);

@@ -177,9 +177,9 @@ namespace Lorrorio.GMF.Flow
             int nextIndex = GetNextIndex();
             if (nextIndex < _roots.Length)
             {
-                // Any root after index 0 is swapped in while the screen is covered. The first root
-                // is shown directly, optionally snapping to covered and then fading in.
-                if (nextIndex > 0)
+                // Any root after the first one shown is swapped in while the screen is covered. The
+                // first root is shown directly, optionally snapping to covered and then fading in.
+                if (_currentIndex >= 0)
                 {
                     FadeOut(() =>
                     {
