@@ -101,6 +101,7 @@ namespace UnityEngine
             Coroutines.Tick(false);
             OnFrameUpdate?.Invoke(Time.deltaTime, Time.unscaledDeltaTime);
             Call(all, "LateUpdate");
+            Call(all, "OnGUI");
             Coroutines.Tick(true);
             DestroyPending();
         }

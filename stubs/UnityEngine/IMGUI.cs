@@ -1,15 +1,16 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout; no Unity code; written for this project's
-// callers). Nothing is drawn and nothing is clicked: a button answers false, a text field keeps its text.
+// callers). OnGUI runs once a frame; nothing is drawn. A button answers true in the frame after the host clicked
+// its text (StandInGUI.Click), false otherwise; a text field keeps its text.
 namespace UnityEngine
 {
     public static class GUI
     {
-        public static bool Button(Rect position, string text) { return false; }
+        public static bool Button(Rect position, string text) { return StandInGUI.Clicked(text); }
     }
 
     public static class GUILayout
     {
-        public static bool Button(string text) { return false; }
+        public static bool Button(string text) { return StandInGUI.Clicked(text); }
 
         public static void Label(string text) { }
 
@@ -20,5 +21,21 @@ namespace UnityEngine
         public static void BeginHorizontal() { }
 
         public static void EndHorizontal() { }
+    }
+
+    /// <summary>The host's side: a click on the immediate-mode button that shows this text.</summary>
+    public static class StandInGUI
+    {
+        private static string s_text;
+        private static int s_frame = -1;
+
+        /// <summary>The button with this text answers true in the next frame's OnGUI.</summary>
+        public static void Click(string text)
+        {
+            s_text = text;
+            s_frame = Time.frameCount + 1;
+        }
+
+        internal static bool Clicked(string text) { return text == s_text && Time.frameCount == s_frame; }
     }
 }

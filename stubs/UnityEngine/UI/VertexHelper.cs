@@ -13,6 +13,8 @@ namespace UnityEngine.UI
 
         public void Clear() { m_Vertices.Clear(); }
 
+        public void AddVert(UIVertex v) { m_Vertices.Add(v); }
+
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Vertices[i]; }
 
         public void SetUIVertex(UIVertex vertex, int i) { m_Vertices[i] = vertex; }
