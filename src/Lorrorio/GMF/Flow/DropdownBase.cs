@@ -52,7 +52,7 @@ namespace Lorrorio.GMF.Flow {
     private NonDrawingGraphic _transitionInputBlocker = null;
     private NonDrawingGraphic _autoHide = null;
 
-    private TData _oldSelection = default(TData);
+    private object _oldSelection = new object();
     #region Properties
     public RTrans ActiveOptionRoot {
       get { return _activeOption; }
@@ -114,7 +114,7 @@ namespace Lorrorio.GMF.Flow {
       // The listener is notified only when the selected value differs from the last reported one,
       // so picking the current entry again raises no event.
       var newValue = GetFirstSelectedOrDefault();
-      if (!newValue.Equals(_oldSelection)) {
+      if (!Equals(newValue, _oldSelection)) {
         _oldSelection = newValue;
         OnValueChanged.Invoke(newValue);
       }
