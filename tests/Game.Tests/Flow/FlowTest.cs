@@ -53,11 +53,12 @@ public abstract class FlowTest : UiTest
     /// </summary>
     protected void StartFlow(BootSequenceData boot = null, bool screenManager = false)
     {
-        // Each run starts with fresh statics in the engine; the dispatchers' lookup cache is the one that
+        // Each run starts with fresh statics in the engine; the dispatchers' lookup caches are the ones that
         // would outlive the engine's reset here.
-        IDictionary cache = (IDictionary)typeof(GlobalEventDispatcherBase<StateReferenceEventDispatcher, IStateReferenceEventHandler>)
-            .GetField("sCachedDispatchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        cache.Clear();
+        foreach (System.Type dispatcher in new[] { typeof(StateReferenceEventDispatcher), typeof(FlowEngineTest.TickDispatcher) })
+        {
+            ((IDictionary)dispatcher.BaseType.GetField("sCachedDispatchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
         Resources.Load<FlowEngineConfiguration>("FlowConfiguration_DoNotDelete").Set("_bootDataBuild", boot).Set("_screenManagerEnabled", screenManager);
         EngineHost.RegisterScene("flow-first", () => new GameObject("First"));
         SceneManager.LoadScene("flow-first");
