@@ -1,6 +1,4 @@
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using Lorrorio.GMF.Flow;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -53,12 +51,6 @@ public abstract class FlowTest : UiTest
     /// </summary>
     protected void StartFlow(BootSequenceData boot = null, bool screenManager = false)
     {
-        // Each run starts with fresh statics in the engine; the dispatchers' lookup caches are the ones that
-        // would outlive the engine's reset here.
-        foreach (System.Type dispatcher in new[] { typeof(StateReferenceEventDispatcher), typeof(FlowEngineTest.TickDispatcher) })
-        {
-            ((IDictionary)dispatcher.BaseType.GetField("sCachedDispatchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        }
         Resources.Load<FlowEngineConfiguration>("FlowConfiguration_DoNotDelete").Set("_bootDataBuild", boot).Set("_screenManagerEnabled", screenManager);
         EngineHost.RegisterScene("flow-first", () => new GameObject("First"));
         SceneManager.LoadScene("flow-first");
