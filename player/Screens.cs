@@ -42,7 +42,7 @@ public static class Screens
             .Set("_menuResults", MenuResults(canvas))
             .Set("_popupSettings", PopupSettings(canvas, flow))
             .Set("_popupPause", PopupPause(canvas))
-            .Set("_popupPrompt", PopupPrompt(canvas, flow))
+            .Set("_popupPrompt", PopupPrompt(canvas))
             .Set("_popupTimedPrompt", PopupTimedPrompt(canvas))
             .Set("_popupHelp", PopupHelp(canvas, flow));
     }
@@ -165,7 +165,7 @@ public static class Screens
             .Set("_musicOff", Label(music, "MusicOff", "off").gameObject);
     }
 
-    private static PopupPrompt PopupPrompt(Transform canvas, FlowManager flow)
+    private static PopupPrompt PopupPrompt(Transform canvas)
     {
         PopupPrompt popup = NewScreen<PopupPrompt>(canvas, false).Set("_pause", true);
         Transform t = popup.transform;

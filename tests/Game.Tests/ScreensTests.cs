@@ -9,7 +9,8 @@ using Xunit;
 /// <summary>scn_game's menus and popups, driven by the player's commands.</summary>
 public class ScreensTests : EngineTest
 {
-    private static string Shown(string popup)
+    /// <summary>The popup line that `show` prints.</summary>
+    private static string ShownPopup()
     {
         return Show.Describe().Split('\n').First(line => line.StartsWith("popup")).Trim();
     }
@@ -85,7 +86,7 @@ public class ScreensTests : EngineTest
         Assert.Contains("text CaptionWithImage: Go to Facebook", Run("click GoToEasterEggPrompt", "wait 1"));
         Run("click PromptButton2", "wait 1");
         Assert.Contains("[Application] OpenURL https://facebook.example/studio/", EngineHost.Log);
-        Assert.Equal("popup -", Shown("popup"));
+        Assert.Equal("popup -", ShownPopup());
 
         Program.Run("quit");
         EngineHost.Reset(DataFolder);
@@ -116,14 +117,15 @@ public class ScreensTests : EngineTest
         Assert.Contains("popup PopupPrompt", shown);
         Assert.Contains("text Caption: $0.99", shown);
         Assert.Contains("text Caption: Play free", shown);
-        Assert.Equal("popup -", Run("click PromptButton1", "wait 1").Split('\n')[^2].Trim());
+        Run("click PromptButton1", "wait 1");
+        Assert.Equal("popup -", ShownPopup());
 
         Run("click PlayEndless", "wait 1", "click PromptButton2", "wait 1");
         Assert.Contains("[Store] purchase of " + Scenes.UnlockEndlessProduct + " answered unpaid", EngineHost.Log);
         Assert.Null(GameObject.Find("[Blocker]"));
         Assert.False(Profile.Instance.Data.UnlockedEndless);
         Assert.StartsWith("menu MenuMain", Show.Describe());
-        Assert.Equal("popup -", Shown("popup"));
+        Assert.Equal("popup -", ShownPopup());
     }
 
     [Fact]
