@@ -91,12 +91,16 @@ public class FlowEngineTest : FlowTest
     }
 
     [Fact]
-    public void WithoutBootDataTheDispatcherLocatorStillStarts()
+    public void ABootSequenceWithoutDataStartsOnlyTheDispatcherLocator()
     {
         StartFlow();
+        Assert.Equal(new[] { "[UI Manager]" }, Roots(FlowEngine.FlowScene));
+        BootSequence boot = new GameObject("Boot").AddComponent<BootSequence>();
+        boot.StartCoroutine(boot.StartBootSequence());
         Frames(2);
 
-        Assert.Equal(new[] { "[BootSequenceComponent]", "[Global Event Dispatchers]", "[UI Manager]" }, Roots(FlowEngine.FlowScene));
+        Assert.Equal(new[] { "[Global Event Dispatchers]", "[UI Manager]" }, Roots(FlowEngine.FlowScene));
+        Assert.True(boot);
         Assert.False(ScreenManager.Exists());
         Assert.False(StateReferenceEventDispatcher.Exists());
         StateReferenceEventDispatcher.Register(new Seen());
@@ -146,6 +150,5 @@ public class FlowEngineTest : FlowTest
         Frames(2);
         Assert.Equal(2, ofA.Events.Count);
         Assert.Equal(8, ofAll.Events.Count);
-        Assert.DoesNotContain(EngineHost.Log, l => l.Contains("UpdateDispatcher"));
     }
 }

@@ -38,6 +38,9 @@ public class ScreenTest : FlowTest
         api.LoadSingleIfNotLoaded("screen-a");
         Frames(1);
         Assert.Equal(2, Scenes.Count(s => s == "screen-a"));
+        api.Unload("screen-a");
+        Frames(1);
+        Assert.Single(Scenes, s => s == "screen-a");
 
         api.LoadSingle("screen-b");
         api.Unload("screen-always");

@@ -89,6 +89,11 @@ namespace Lorrorio.GMF.Flow
 
         private static void CreateBoot()
         {
+            if (Config.BootDataBuild == null)
+            {
+                return;
+            }
+
             GameObject bootGameObject = new GameObject(kBootSequenceObjectName);
             BootSequence boot = bootGameObject.AddComponent<BootSequence>();
             boot.Data = Config.BootDataBuild;
@@ -96,7 +101,7 @@ namespace Lorrorio.GMF.Flow
             SceneManager.MoveGameObjectToScene(bootGameObject, FlowScene);
             // This must be set before CreateScreenManager, because ScreenManager.Awake reads it to
             // build its protected scene list.
-            AlwaysLoadedScenes = boot.Data != null ? boot.Data.SceneResources : null;
+            AlwaysLoadedScenes = boot.Data.SceneResources;
             // The coroutine runs on the boot object, which destroys itself when the sequence
             // finishes.
             boot.StartCoroutine(boot.StartBootSequence());

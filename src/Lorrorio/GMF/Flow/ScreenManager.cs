@@ -72,10 +72,9 @@ namespace Lorrorio.GMF.Flow
             {
                 // Only allow 1 scene at a time
                 case LoadSceneMode.Single:
-                    // The scenes are collected first because unloading while looping over
-                    // sceneCount would change the indices; each is unloaded itself, not by its
-                    // name, so every copy of a scene loaded more than once goes.
-                    List<Scene> unloadScenes = new List<Scene>(SceneManager.sceneCount);
+                    // Names are collected first because unloading while looping over sceneCount
+                    // would change the indices.
+                    List<string> unloadScenes = new List<string>(SceneManager.sceneCount);
                     for (int i = 0; i < SceneManager.sceneCount; i++)
                     {
                         Scene scene = SceneManager.GetSceneAt(i);
@@ -84,10 +83,10 @@ namespace Lorrorio.GMF.Flow
                         if (_doNotUnload.Contains(scene.name))
                             continue;
 
-                        unloadScenes.Add(scene);
+                        unloadScenes.Add(scene.name);
                     }
 
-                    unloadScenes.ForEach(s => SceneManager.UnloadSceneAsync(s));
+                    unloadScenes.ForEach(s => UnloadScene(s));
 
                     break;
 

@@ -71,11 +71,6 @@ namespace Lorrorio.GMF.Flow
 
         #endregion
 
-        /// <summary>
-        /// The events are raised as the states change, so a scheduled update has nothing to do.
-        /// </summary>
-        public override void UpdateDispatcher() { }
-
         #region Private Methods
 
         private void RaiseEvent(UIStateReference stateReference, Action<IStateReferenceEventHandler, UIStateReference> action)
