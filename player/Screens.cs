@@ -33,7 +33,6 @@ public static class Screens
             .Set("_touchTime", ConsoleTouchTime);
 
         Transform canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster)).transform;
-        canvas.gameObject.AddComponent<UISFXMonitor>().Set("_clickSFX", SceneData.Sfx("sfx_click"));
         FlowManager flow = new GameObject("FlowManager").AddComponent<FlowManager>();
         return flow
             .Set("_gameHud", GameHud(canvas))
@@ -82,10 +81,10 @@ public static class Screens
             .Set("_endlessUnlocked", Label(endless, "EndlessUnlocked", "unlocked").gameObject)
             .Set("_endlessLocked", Label(endless, "EndlessLocked", "locked").gameObject)
             .Set("_unlockEndlessIAPData", unlockEndless)
-            .Set("_purchaseSFX", SceneData.Sfx("sfx_purchase"))
+            .Set("_purchaseSFX", SceneData.Sfx("sfx_purchase", false))
             .Set("_easterEggClickCount", EasterEggClickCount)
             .Set("_easterEggClickTime", EasterEggClickTime)
-            .Set("_easterEggSFX", SceneData.Sfx("sfx_easteregg"))
+            .Set("_easterEggSFX", SceneData.Sfx("sfx_easteregg", false))
             .Set("_easterEggBtn", Button(t, "ClickLogo", (Action)menu.ClickLogo))
             .Set("_easterEggTag", Button(t, "GoToEasterEggPrompt", (Action)menu.GoToEasterEggPrompt).gameObject)
             .Set("_easterEggPopupBtnSprite", SceneData.Sprite("btn_facebook"))
@@ -107,7 +106,7 @@ public static class Screens
             .Set("_uiXPIndicator", XPIndicator(t))
             .Set("_xpAnimDelay", 0.5f)
             .Set("_pointAnimTime", 0.005f)
-            .Set("_xpSFX", SceneData.Sfx("sfx_xp", true))
+            .Set("_xpSFX", SceneData.Sfx("sfx_xp", false, true))
             .Set("_highScore", Label(t, "HighScore"))
             .Set("_highScoreTag", Label(t, "HighScoreTag", "new").gameObject)
             .Set("_averageScore", Label(t, "AverageScore"))
@@ -247,7 +246,7 @@ public static class Screens
             .Set("_changeProgressBar", Bar(t, "ChangeBar"))
             .Set("_baseProgressBarLevelColors", LevelColors)
             .Set("_changeProgressBarLevelColors", Array.ConvertAll(LevelColors, c => Color.Lerp(c, Color.white, 0.5f)))
-            .Set("_levelUpSFX", SceneData.Sfx("sfx_levelup"))
+            .Set("_levelUpSFX", SceneData.Sfx("sfx_levelup", false))
             .Set("_levelUpVFX", levelUp);
     }
 
@@ -267,10 +266,12 @@ public static class Screens
         return Ui(parent, name, typeof(Image)).gameObject.AddComponent<ProgressBar>();
     }
 
-    /// <summary>A button with a placeholder image; a click calls the method with the arguments, as a persistent listener.</summary>
+    /// <summary>A button with a placeholder image and the click sound; a click calls the method with the arguments, as a
+    /// persistent listener.</summary>
     private static Button Button(Transform parent, string name, Delegate click, params object[] arguments)
     {
         Button button = Ui(parent, name, new Vector2(200f, 100f), typeof(Image), typeof(Button)).GetComponent<Button>();
+        button.gameObject.AddComponent<UISFXMonitor>().Set("_clickSFX", SceneData.Sfx("sfx_click", false));
         if (click != null)
         {
             button.onClick.AddPersistentListener(click, arguments);

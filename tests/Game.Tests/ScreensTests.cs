@@ -37,6 +37,9 @@ public class ScreensTests : EngineTest
         BootToMenu();
         Assert.Contains("popup PopupSettings", Run("click GoToSettings", "wait 1"));
         Assert.DoesNotContain("RestorePurchases", Show.Describe());
+        // The button's own click sound, on the menus' mixer group.
+        AudioSource click = SFXPlayer.Instance.GetComponents<AudioSource>().Single(s => s.clip);
+        Assert.Equal(("sfx_click", "Menu"), (click.clip.name, click.outputAudioMixerGroup.name));
 
         string shown = Run("click ToggleSFX", "click ToggleMusic", "click French");
         Assert.False(LocalSettings.UseSFX);

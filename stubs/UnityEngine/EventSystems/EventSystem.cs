@@ -135,7 +135,8 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag((PointerEventData)e);
         public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, e) => h.OnEndDrag((PointerEventData)e);
 
-        /// <summary>Sends the event to every active and enabled handler on the target; true if one took it.</summary>
+        /// <summary>Sends the event to every handler on the target that is active and enabled when it arrives; true if one
+        /// took it.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             bool handled = false;
@@ -143,12 +144,8 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            foreach (T handler in target.GetComponents<T>())
+            foreach (T handler in Array.FindAll(target.GetComponents<T>(), h => !(h is Behaviour b) || b.isActiveAndEnabled))
             {
-                if (handler is Behaviour b && !b.isActiveAndEnabled)
-                {
-                    continue;
-                }
                 try
                 {
                     functor(handler, eventData);
