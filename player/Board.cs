@@ -12,7 +12,7 @@ public static class Board
     public const float LauncherRadius = Rings;
 
     /// <summary>Slots closer than this are neighbours: on the same ring (equal), one ring in (low) or out (high).</summary>
-    private const float NeighbourDistance = 1.35f;
+    private const float _neighbourDistance = 1.35f;
 
     /// <summary>Builds the game under parent, driving hud, and returns it for the menus that start rounds.</summary>
     public static Game Build(Transform parent, GameHud hud)
@@ -71,7 +71,7 @@ public static class Board
             List<Slot>[] near = { new List<Slot>(), new List<Slot>(), new List<Slot>() };
             for (int b = 0; b < slots.Count; ++b)
             {
-                if (b != a && (slots[b].transform.position - slots[a].transform.position).magnitude < NeighbourDistance)
+                if (b != a && (slots[b].transform.position - slots[a].transform.position).magnitude < _neighbourDistance)
                 {
                     near[1 + rings[b].CompareTo(rings[a])].Add(slots[b]);
                 }

@@ -18,7 +18,7 @@ public static class Scenes
     public const string RemoveAdsProduct = "com.studio.ringmerge.remove_ads";
 
     /// <summary>The endless product's asset, which both scenes hold.</summary>
-    private static IAPData s_unlockEndless;
+    private static IAPData _unlockEndless;
 
     /// <summary>scn_boot: the Boot object and the boot-time managers, one object each.</summary>
     public static void BuildBoot()
@@ -31,9 +31,9 @@ public static class Scenes
         Manager<AdsManager>();
         Manager<SocialManager>();
         Manager<FacebookManager>();
-        s_unlockEndless = Product(UnlockEndlessProduct, false);
-        IAPManager iap = Manager<IAPManager>().Set("_iapDataArray", new[] { s_unlockEndless, Product(RemoveAdsProduct, true) });
-        iap.gameObject.AddComponent<IAPListener>().Set("_unlockEndlessIAPData", s_unlockEndless);
+        _unlockEndless = Product(UnlockEndlessProduct, false);
+        IAPManager iap = Manager<IAPManager>().Set("_iapDataArray", new[] { _unlockEndless, Product(RemoveAdsProduct, true) });
+        iap.gameObject.AddComponent<IAPListener>().Set("_unlockEndlessIAPData", _unlockEndless);
         Manager<LocalNotificationsManager>();
         Manager<SceneLoader>();
         Manager<TimeManager>();
@@ -79,7 +79,7 @@ public static class Scenes
     /// <summary>scn_game: FlowManager with the menus and popups, and the game.</summary>
     public static void BuildGame()
     {
-        FlowManager flow = Screens.Build(s_unlockEndless);
+        FlowManager flow = Screens.Build(_unlockEndless);
         Game game = Board.Build(null, flow.GameHud);
         flow.MenuMain.Set("_game", game);
         flow.MenuResults.Set("_game", game);

@@ -16,9 +16,9 @@ public static class Screens
     public const float EasterEggClickTime = 3f;
     public const float ConsoleTouchTime = 2f;
 
-    private static readonly Color[] LevelColors = { new Color(0.2f, 0.6f, 1f), new Color(0.2f, 0.8f, 0.4f), new Color(1f, 0.8f, 0.2f), new Color(1f, 0.4f, 0.2f) };
+    private static readonly Color[] _levelColors = { new Color(0.2f, 0.6f, 1f), new Color(0.2f, 0.8f, 0.4f), new Color(1f, 0.8f, 0.2f), new Color(1f, 0.4f, 0.2f) };
 
-    private static readonly SystemLanguage[] Languages =
+    private static readonly SystemLanguage[] _languages =
     {
         SystemLanguage.English, SystemLanguage.French, SystemLanguage.Italian, SystemLanguage.German, SystemLanguage.Spanish, SystemLanguage.Russian,
         SystemLanguage.ChineseSimplified, SystemLanguage.ChineseTraditional, SystemLanguage.Turkish, SystemLanguage.Portuguese, SystemLanguage.Korean, SystemLanguage.Japanese
@@ -60,7 +60,7 @@ public static class Screens
             .Set("_nextBall", UIBall(t))
             .Set("_multiplierProgressBar", bar)
             .Set("_multiplierBarImg", bar.GetComponent<Image>())
-            .Set("_multiplierBarImgColors", LevelColors);
+            .Set("_multiplierBarImgColors", _levelColors);
     }
 
     private static MenuMain MenuMain(Transform canvas, IAPData unlockEndless)
@@ -137,7 +137,7 @@ public static class Screens
             .Set("_musicOff", Label(music, "MusicOff", "off").gameObject)
             .Set("_languageOffColor", new Color(0.5f, 0.5f, 0.5f))
             .Set("_restoreGO", Button(t, "RestorePurchases", (Action)popup.RestorePurchases).gameObject);
-        foreach (SystemLanguage language in Languages)
+        foreach (SystemLanguage language in _languages)
         {
             string name = language.ToString();
             popup.Set("_" + char.ToLowerInvariant(name[0]) + name.Substring(1), Button(t, name, null));
@@ -244,8 +244,8 @@ public static class Screens
             .Set("_nextLevelLaps", Label(t, "NextLevelLaps"))
             .Set("_baseProgressBar", Bar(t, "BaseBar"))
             .Set("_changeProgressBar", Bar(t, "ChangeBar"))
-            .Set("_baseProgressBarLevelColors", LevelColors)
-            .Set("_changeProgressBarLevelColors", Array.ConvertAll(LevelColors, c => Color.Lerp(c, Color.white, 0.5f)))
+            .Set("_baseProgressBarLevelColors", _levelColors)
+            .Set("_changeProgressBarLevelColors", Array.ConvertAll(_levelColors, c => Color.Lerp(c, Color.white, 0.5f)))
             .Set("_levelUpSFX", SceneData.Sfx("sfx_levelup", false))
             .Set("_levelUpVFX", levelUp);
     }

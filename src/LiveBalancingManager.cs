@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class LiveBalancingManager : IndestructibleSingletonBehaviour<LiveBalancingManager>
 {
-	private const string ResourceName = "LiveBalancingData";
+	private const string _resourceName = "LiveBalancingData";
 
 	public LiveBalancingData Data { get; private set; }
 
@@ -27,7 +27,7 @@ public class LiveBalancingManager : IndestructibleSingletonBehaviour<LiveBalanci
 	private IEnumerator LoadCR()
 	{
 		IsUpdating = true;
-		ResourceRequest request = Resources.LoadAsync<LiveBalancingData>(ResourceName);
+		ResourceRequest request = Resources.LoadAsync<LiveBalancingData>(_resourceName);
 		yield return request;
 		Data = (LiveBalancingData)request.asset;
 		IsUpdating = false;

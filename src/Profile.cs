@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class Profile : IndestructibleSingletonBehaviour<Profile>
 {
-	private const string FileName = "profile.json";
+	private const string _fileName = "profile.json";
 
 	public ProfileData Data { get; private set; }
 
@@ -17,7 +17,7 @@ public class Profile : IndestructibleSingletonBehaviour<Profile>
 
 	private static string FilePath
 	{
-		get { return Path.Combine(Application.persistentDataPath, FileName); }
+		get { return Path.Combine(Application.persistentDataPath, _fileName); }
 	}
 
 	protected override void OnSingletonAwake()

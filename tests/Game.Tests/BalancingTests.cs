@@ -14,7 +14,7 @@ public class BalancingTests : EngineTest
         return data;
     }
 
-    private const string Balls = "\"_repeatWeightMultiplier\":0.5,\"_ballData\":["
+    private const string _balls = "\"_repeatWeightMultiplier\":0.5,\"_ballData\":["
         + "{\"_points\":2,\"_weight\":3,\"_mandatory\":true},{\"_points\":4,\"_weight\":1,\"_mandatory\":true},"
         + "{\"_points\":8,\"_weight\":1},{\"_points\":16,\"_weight\":0}]";
 
@@ -69,7 +69,7 @@ public class BalancingTests : EngineTest
     [Fact]
     public void BallsAreFoundByIndexClampedOrNull()
     {
-        LiveBalancingData data = Data(Balls);
+        LiveBalancingData data = Data(_balls);
         Assert.Equal(4, data.GetBallData(1).Points);
         Assert.Equal(2, data.GetBallData(-1).Points);
         Assert.Equal(16, data.GetBallData(9).Points);
@@ -85,7 +85,7 @@ public class BalancingTests : EngineTest
     [Fact]
     public void NextBallIsWeightedAndLimitedByTheHighestMade()
     {
-        LiveBalancingData data = Data(Balls);
+        LiveBalancingData data = Data(_balls);
         List<WeightedValue<BallData>> buffer = new List<WeightedValue<BallData>>();
         Random.InitState(7);
 

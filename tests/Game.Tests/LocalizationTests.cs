@@ -21,7 +21,7 @@ public class LabelText : LocalizedTextBase
 
 public class LocalizationTests : EngineTest
 {
-    private static readonly SystemLanguage[] SettingsLanguages =
+    private static readonly SystemLanguage[] _settingsLanguages =
     {
         SystemLanguage.English, SystemLanguage.French, SystemLanguage.Italian, SystemLanguage.German,
         SystemLanguage.Spanish, SystemLanguage.Russian, SystemLanguage.ChineseSimplified, SystemLanguage.ChineseTraditional,
@@ -101,7 +101,7 @@ public class LocalizationTests : EngineTest
     [Fact]
     public void EachSettingsLanguageHasItsOwnCultureAndOthersAreEnglish()
     {
-        Assert.Equal(12, SettingsLanguages.Select(LocUtils.GetDefaultLanguageCode).Distinct().Count());
+        Assert.Equal(12, _settingsLanguages.Select(LocUtils.GetDefaultLanguageCode).Distinct().Count());
         Assert.Equal(CountryCode.CN, LocUtils.GetDefaultCountryCode(LocUtils.GetDefaultLanguageCode(SystemLanguage.ChineseSimplified)));
         Assert.Equal(CountryCode.TW, LocUtils.GetDefaultCountryCode(LocUtils.GetDefaultLanguageCode(SystemLanguage.ChineseTraditional)));
         Assert.Equal(LanguageCode.en, LocUtils.GetDefaultLanguageCode(SystemLanguage.Dutch));
@@ -120,7 +120,7 @@ public class LocalizationTests : EngineTest
             .SelectMany(file => Regex.Matches(File.ReadAllText(file), "\"(txt_[a-z0-9_]+)\"").Select(m => m.Groups[1].Value))
             .Distinct().ToArray();
         Assert.Contains("txt_leveltitle", keys);
-        foreach (SystemLanguage language in SettingsLanguages)
+        foreach (SystemLanguage language in _settingsLanguages)
         {
             UseLanguage(language);
             Assert.All(keys, key => Assert.NotEqual(key, key.Localize()));

@@ -11,18 +11,18 @@ namespace Lorrorio.Localization
     /// </summary>
     public static class Localization
     {
-        private static readonly Dictionary<string, Dictionary<string, Dictionary<string, string>>> s_tables = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
-        private static CultureDefinition s_culture = new CultureDefinition(LanguageCode.en, CountryCode.US);
+        private static readonly Dictionary<string, Dictionary<string, Dictionary<string, string>>> _tables = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
+        private static CultureDefinition _culture = new CultureDefinition(LanguageCode.en, CountryCode.US);
 
         /// <summary>
         /// Setting it re-localizes every awake LocalizedTextBase at once.
         /// </summary>
         public static CultureDefinition Culture
         {
-            get { return s_culture; }
+            get { return _culture; }
             set
             {
-                s_culture = value;
+                _culture = value;
                 LocalizedTextBase.RefreshAll();
             }
         }
@@ -32,7 +32,7 @@ namespace Lorrorio.Localization
         /// </summary>
         public static void Load(byte[] data, string tableName)
         {
-            s_tables[tableName] = JsonMapper.ToObject<Dictionary<string, Dictionary<string, string>>>(Encoding.UTF8.GetString(data));
+            _tables[tableName] = JsonMapper.ToObject<Dictionary<string, Dictionary<string, string>>>(Encoding.UTF8.GetString(data));
         }
 
         /// <summary>
@@ -41,8 +41,8 @@ namespace Lorrorio.Localization
         /// </summary>
         internal static string GetText(string key)
         {
-            string language = s_culture.Language.ToString();
-            foreach (Dictionary<string, Dictionary<string, string>> table in s_tables.Values)
+            string language = _culture.Language.ToString();
+            foreach (Dictionary<string, Dictionary<string, string>> table in _tables.Values)
             {
                 Dictionary<string, string> texts;
                 string text;

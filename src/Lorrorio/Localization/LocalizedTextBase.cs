@@ -10,7 +10,7 @@ namespace Lorrorio.Localization
     /// </summary>
     public abstract class LocalizedTextBase : MonoBehaviour
     {
-        private static readonly List<LocalizedTextBase> s_awake = new List<LocalizedTextBase>();
+        private static readonly List<LocalizedTextBase> _awake = new List<LocalizedTextBase>();
 
         [SerializeField]
         private string _textKey;
@@ -26,7 +26,7 @@ namespace Lorrorio.Localization
 
         private void OnDestroy()
         {
-            s_awake.Remove(this);
+            _awake.Remove(this);
         }
 
         /// <summary>
@@ -35,9 +35,9 @@ namespace Lorrorio.Localization
         /// </summary>
         protected virtual void Init(bool autoSetTextKey)
         {
-            if (!s_awake.Contains(this))
+            if (!_awake.Contains(this))
             {
-                s_awake.Add(this);
+                _awake.Add(this);
             }
             if (autoSetTextKey && string.IsNullOrEmpty(_textKey))
             {
@@ -60,9 +60,9 @@ namespace Lorrorio.Localization
 
         internal static void RefreshAll()
         {
-            for (int i = 0; i < s_awake.Count; ++i)
+            for (int i = 0; i < _awake.Count; ++i)
             {
-                s_awake[i].Refresh();
+                _awake[i].Refresh();
             }
         }
 

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The asset-bundle overlay drawn each frame through the IMGUI stand-in from ContentManager's bundle list.</summary>
 public class AssetBundleDebugTest : EngineTest
 {
-    private static readonly FieldInfo ProcessingDateTime = typeof(UIAssetBundleDebug).GetField("_processingDateTime", BindingFlags.NonPublic | BindingFlags.Static);
+    private static readonly FieldInfo _processingDateTimeField = typeof(UIAssetBundleDebug).GetField("_processingDateTime", BindingFlags.NonPublic | BindingFlags.Static);
 
     /// <summary>A scene object with the content manager, its bundle infos as the scene's data gives them, and the overlay.</summary>
     private static void Build(params AssetBundleInfo[] infos)
@@ -41,11 +41,11 @@ public class AssetBundleDebugTest : EngineTest
     {
         AssetBundleInfo music = new AssetBundleInfo { Id = "music", BundleLoadState = BundleLoadState.InProgress };
         Build(music);
-        ProcessingDateTime.SetValue(null, DateTime.Now);
+        _processingDateTimeField.SetValue(null, DateTime.Now);
         Frames(1);
         Assert.Equal(3, EngineHost.Labels.Count);
 
-        ProcessingDateTime.SetValue(null, DateTime.Now.AddSeconds(-16));
+        _processingDateTimeField.SetValue(null, DateTime.Now.AddSeconds(-16));
         Frames(1);
         Assert.Equal(new[] { "" }, EngineHost.Labels);
 

@@ -12,8 +12,8 @@ using Xunit;
 /// <summary>StorageController over this machine's folders: persistent data (writable), streaming assets and resources (read-only).</summary>
 public class StorageTests : EngineTest
 {
-    private const ConfiguredItemStorageId Persistent = ConfiguredItemStorageId.persistent;
-    private const string AbcHash = "900150983cd24fb0d6963f7d28e17f72"; // MD5 of "abc"
+    private const ConfiguredItemStorageId _persistent = ConfiguredItemStorageId.persistent;
+    private const string _abcHash = "900150983cd24fb0d6963f7d28e17f72"; // MD5 of "abc"
     private readonly StorageController _storage = new StorageController();
     private readonly ConfiguredItem _item = new ConfiguredItem { Id = "levels" };
 
@@ -38,54 +38,54 @@ public class StorageTests : EngineTest
     public void SavedAssetExistsAndLoadsAsSavedWithItsHash()
     {
         byte[] bytes = Encoding.UTF8.GetBytes("abc");
-        Assert.Equal(TaskEnumeratorState.Success, Last(_storage.SaveAsset(Persistent, _item, "level1.txt", bytes)).State);
+        Assert.Equal(TaskEnumeratorState.Success, Last(_storage.SaveAsset(_persistent, _item, "level1.txt", bytes)).State);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "levels", "level1.txt")));
-        Assert.True(_storage.DoesAssetExists(Persistent, _item, "level1.txt"));
-        Assert.False(_storage.DoesAssetExists(Persistent, new ConfiguredItem { Id = "other" }, "level1.txt"));
-        Assert.Equal(3, _storage.FindAssetSize(Persistent, _item, "level1.txt"));
-        Assert.Equal(bytes, Last(_storage.LoadAsset<byte[]>(Persistent, _item, "level1.txt")).Data);
-        Assert.Equal("abc", Last(_storage.LoadAsset<string>(Persistent, _item, "level1.txt")).Data);
-        Assert.Equal(AbcHash, Last(_storage.DigestAsset(Persistent, _item, "level1.txt")).Data);
+        Assert.True(_storage.DoesAssetExists(_persistent, _item, "level1.txt"));
+        Assert.False(_storage.DoesAssetExists(_persistent, new ConfiguredItem { Id = "other" }, "level1.txt"));
+        Assert.Equal(3, _storage.FindAssetSize(_persistent, _item, "level1.txt"));
+        Assert.Equal(bytes, Last(_storage.LoadAsset<byte[]>(_persistent, _item, "level1.txt")).Data);
+        Assert.Equal("abc", Last(_storage.LoadAsset<string>(_persistent, _item, "level1.txt")).Data);
+        Assert.Equal(_abcHash, Last(_storage.DigestAsset(_persistent, _item, "level1.txt")).Data);
     }
 
     [Fact]
     public void CommittedTemporaryAssetBecomesTheAssetUntilDeleted()
     {
-        Last(_storage.SaveAsset(Persistent, _item, "pack.bin", new byte[] { 1 }));
-        Last(_storage.SaveTemporaryAsset(Persistent, _item, "pack.bin", new byte[] { 2, 3 }));
-        Assert.True(_storage.DoesTemporaryAssetExist(Persistent, _item, "pack.bin"));
-        Assert.Equal(2, _storage.FindTemporaryAssetSize(Persistent, _item, "pack.bin"));
-        Assert.Equal(1, _storage.FindAssetSize(Persistent, _item, "pack.bin"));
+        Last(_storage.SaveAsset(_persistent, _item, "pack.bin", new byte[] { 1 }));
+        Last(_storage.SaveTemporaryAsset(_persistent, _item, "pack.bin", new byte[] { 2, 3 }));
+        Assert.True(_storage.DoesTemporaryAssetExist(_persistent, _item, "pack.bin"));
+        Assert.Equal(2, _storage.FindTemporaryAssetSize(_persistent, _item, "pack.bin"));
+        Assert.Equal(1, _storage.FindAssetSize(_persistent, _item, "pack.bin"));
 
-        Assert.Equal(TaskEnumeratorState.Success, Last(_storage.CommitAsset(Persistent, _item, "pack.bin")).State);
-        Assert.False(_storage.DoesTemporaryAssetExist(Persistent, _item, "pack.bin"));
-        Assert.Equal(new byte[] { 2, 3 }, Last(_storage.LoadAsset<byte[]>(Persistent, _item, "pack.bin")).Data);
-        Assert.Equal(TaskEnumeratorState.Error, Last(_storage.CommitAsset(Persistent, _item, "pack.bin")).State);
+        Assert.Equal(TaskEnumeratorState.Success, Last(_storage.CommitAsset(_persistent, _item, "pack.bin")).State);
+        Assert.False(_storage.DoesTemporaryAssetExist(_persistent, _item, "pack.bin"));
+        Assert.Equal(new byte[] { 2, 3 }, Last(_storage.LoadAsset<byte[]>(_persistent, _item, "pack.bin")).Data);
+        Assert.Equal(TaskEnumeratorState.Error, Last(_storage.CommitAsset(_persistent, _item, "pack.bin")).State);
 
-        Assert.Equal(TaskEnumeratorState.Success, Last(_storage.DeleteAsset(Persistent, _item, "pack.bin")).State);
-        Assert.False(_storage.DoesAssetExists(Persistent, _item, "pack.bin"));
+        Assert.Equal(TaskEnumeratorState.Success, Last(_storage.DeleteAsset(_persistent, _item, "pack.bin")).State);
+        Assert.False(_storage.DoesAssetExists(_persistent, _item, "pack.bin"));
     }
 
     [Fact]
     public void AssetIsValidOnlyWhileItsDigestIsTheGivenHash()
     {
-        Last(_storage.SaveAsset(Persistent, _item, "a.txt", "abc"));
-        Assert.True(_storage.IsAssetValid(Persistent, _item, "a.txt", AbcHash));
-        Last(_storage.SaveAsset(Persistent, _item, "a.txt", "abd"));
-        Assert.False(_storage.IsAssetValid(Persistent, _item, "a.txt", AbcHash));
-        Assert.False(_storage.IsAssetValid(Persistent, _item, "b.txt", AbcHash));
+        Last(_storage.SaveAsset(_persistent, _item, "a.txt", "abc"));
+        Assert.True(_storage.IsAssetValid(_persistent, _item, "a.txt", _abcHash));
+        Last(_storage.SaveAsset(_persistent, _item, "a.txt", "abd"));
+        Assert.False(_storage.IsAssetValid(_persistent, _item, "a.txt", _abcHash));
+        Assert.False(_storage.IsAssetValid(_persistent, _item, "b.txt", _abcHash));
     }
 
     [Fact]
     public void LoadJsonReadsTheSavedObjectAndFailsOnBrokenJson()
     {
-        Last(_storage.SaveAsset(Persistent, _item, "pack.json", "{\"Name\":\"forest\",\"Levels\":[1,2]}"));
-        LevelPack pack = Last(_storage.LoadJson<LevelPack>(Persistent, _item, "pack.json")).Data;
+        Last(_storage.SaveAsset(_persistent, _item, "pack.json", "{\"Name\":\"forest\",\"Levels\":[1,2]}"));
+        LevelPack pack = Last(_storage.LoadJson<LevelPack>(_persistent, _item, "pack.json")).Data;
         Assert.Equal("forest", pack.Name);
         Assert.Equal(new[] { 1, 2 }, pack.Levels);
 
-        Last(_storage.SaveAsset(Persistent, _item, "pack.json", "{\"Name\":"));
-        Assert.Equal(ErrorCode.UnhandledException, Last(_storage.LoadJson<LevelPack>(Persistent, _item, "pack.json")).Error.Code);
+        Last(_storage.SaveAsset(_persistent, _item, "pack.json", "{\"Name\":"));
+        Assert.Equal(ErrorCode.UnhandledException, Last(_storage.LoadJson<LevelPack>(_persistent, _item, "pack.json")).Error.Code);
     }
 
     [Fact]
@@ -116,8 +116,8 @@ public class StorageTests : EngineTest
     [Fact]
     public void TaskEnumeratorRunsAStorageTaskToItsEnd()
     {
-        Last(_storage.SaveAsset(Persistent, _item, "a.txt", "abc"));
-        using (TaskEnumerator<string> request = _storage.LoadAsset<string>(Persistent, _item, "a.txt").ToTaskEnumerator())
+        Last(_storage.SaveAsset(_persistent, _item, "a.txt", "abc"));
+        using (TaskEnumerator<string> request = _storage.LoadAsset<string>(_persistent, _item, "a.txt").ToTaskEnumerator())
         {
             List<float> progress = new List<float>();
             while (request.MoveNext())
@@ -128,7 +128,7 @@ public class StorageTests : EngineTest
             Assert.True(request.HasSucceeded);
             Assert.Equal("abc", request.Data);
         }
-        using (TaskEnumerator<string> request = _storage.LoadAsset<string>(Persistent, _item, "b.txt").ToTaskEnumerator())
+        using (TaskEnumerator<string> request = _storage.LoadAsset<string>(_persistent, _item, "b.txt").ToTaskEnumerator())
         {
             while (request.MoveNext())
             {
