@@ -63,7 +63,6 @@ namespace UnityEngine
         public bool loop { get; internal set; }
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public int shortNameHash { get; internal set; }
     }
 
     public sealed class Animator : Behaviour
@@ -97,32 +96,16 @@ namespace UnityEngine
             m_parameters[id] = true;
             if (m_stateLengths.TryGetValue(id, out float length))
             {
-                m_state = new AnimatorStateInfo { length = length, shortNameHash = id };
+                m_state = new AnimatorStateInfo { length = length };
                 m_stateStart = Time.time;
             }
         }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 
-        public void ResetTrigger(int id) { m_parameters[id] = false; }
-
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-
         public void SetInteger(int id, int value) { m_parameters[id] = value; }
 
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-
-        public int GetInteger(int id) { return m_parameters.TryGetValue(id, out object v) && v is int i ? i : 0; }
-
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-
-        public void SetBool(int id, bool value) { m_parameters[id] = value; }
-
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-
-        public bool GetBool(int id) { return m_parameters.TryGetValue(id, out object v) && v is bool b && b; }
-
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 
         public void SetFloat(int id, float value) { m_parameters[id] = value; }
 
@@ -183,10 +166,6 @@ namespace UnityEngine
 
         public GradientMode mode { get; set; }
 
-        public GradientColorKey[] colorKeys { get { return m_ColorKeys; } set { m_ColorKeys = value; } }
-
-        public GradientAlphaKey[] alphaKeys { get { return m_AlphaKeys; } set { m_AlphaKeys = value; } }
-
         public Color Evaluate(float time)
         {
             Color c = Sample(m_ColorKeys.Length, i => m_ColorKeys[i].time, i => m_ColorKeys[i].color, Color.Lerp, time, Color.white);
@@ -220,17 +199,14 @@ namespace UnityEngine
         {
             public MinMaxGradient(Gradient gradient)
             {
-                this.gradient = gradient;
                 color = gradient != null ? gradient.Evaluate(0f) : Color.white;
             }
 
             public MinMaxGradient(Color color)
             {
-                gradient = null;
                 this.color = color;
             }
 
-            public Gradient gradient { get; set; }
             public Color color { get; set; }
         }
 
@@ -361,14 +337,8 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public Gradient colorGradient { get; set; } = new Gradient();
-        public float time { get; set; } = 5f;
 
         public void Clear() { }
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
     }
 
     public sealed class TextMesh : Component

@@ -14,11 +14,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -51,12 +48,12 @@ namespace UnityEngine
         /// <summary>Host: a touch that begins on the next frame, is held still for heldFrames - 1 more and ends on the one after.</summary>
         internal static void Tap(Vector2 position, int heldFrames)
         {
-            s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 } });
+            s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Began } });
             for (int i = 1; i < heldFrames; ++i)
             {
-                s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Stationary, tapCount = 1 } });
+                s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Stationary } });
             }
-            s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 } });
+            s_touchFrames.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Ended } });
         }
 
         /// <summary>Host: a key pressed on the next frame and released on the one after.</summary>

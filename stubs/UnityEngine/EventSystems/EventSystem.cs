@@ -23,12 +23,6 @@ namespace UnityEngine.EventSystems
 
         protected virtual void Reset() { }
 
-        protected virtual void OnRectTransformDimensionsChange() { }
-
-        protected virtual void OnTransformParentChanged() { }
-
-        protected virtual void OnCanvasHierarchyChanged() { }
-
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
@@ -44,19 +38,6 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable() { s_systems.Add(this); }
 
         protected override void OnDisable() { s_systems.Remove(this); }
-
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            if (Input.touchCount == 0)
-            {
-                return false;
-            }
-            List<RaycastResult> hits = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.GetTouch(0).position }, hits);
-            return hits.Count > 0;
-        }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
@@ -166,21 +147,6 @@ namespace UnityEngine.EventSystems
                 if (Execute(t.gameObject, eventData, callbackFunction))
                 {
                     return t.gameObject;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
-            {
-                foreach (T handler in t.GetComponents<T>())
-                {
-                    if (!(handler is Behaviour b) || b.isActiveAndEnabled)
-                    {
-                        return t.gameObject;
-                    }
                 }
             }
             return null;

@@ -48,8 +48,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { Calls.Add(call); }
 
-        protected void Remove(Delegate call) { Calls.Remove(call); }
-
         private List<Delegate> Calls { get { return m_Calls ?? (m_Calls = new List<Delegate>()); } }
 
         public void RemoveAllListeners() { Calls.Clear(); }
@@ -79,8 +77,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { Add(call); }
 
-        public void RemoveListener(UnityAction call) { Remove(call); }
-
         public void Invoke() { InvokeAll(); }
     }
 
@@ -89,8 +85,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
 
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
     }
 
@@ -98,8 +92,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
 
         public void Invoke(T0 arg0, T1 arg1) { InvokeAll(arg0, arg1); }
     }

@@ -18,8 +18,6 @@ namespace UnityEngine.UI
         private Vector2 m_LaidOutSize;
         private bool m_Dirty;
 
-        public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
-
         protected RectTransform rectTransform { get { return transform as RectTransform; } }
 
         protected List<RectTransform> rectChildren { get { return m_RectChildren; } }
@@ -86,8 +84,6 @@ namespace UnityEngine.UI
 
         /// <summary>Per axis, the room that is not the children's: the padding, and the spacing along the layout.</summary>
         private readonly float[] m_Reserved = new float[2];
-
-        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
 
         protected void CalcAlongAxis(int axis, bool isVertical)
         {
