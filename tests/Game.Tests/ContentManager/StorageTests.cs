@@ -105,7 +105,18 @@ public class StorageTests : EngineTest
     {
         ConfiguredItemStorageId resource = ConfiguredItemStorageId.resource;
         string file = Path.Combine(Resources.Folder, "Localization.json");
-        Assert.Equal(File.ReadAllText(file), Last(_storage.LoadAsset<string>(resource, _item, "data/Localization.json")).Data);
+        Assert.Equal(File.ReadAllText(file), Last(_storage.LoadAsset<string>(resource, _item, "Localization.json")).Data);
+        string folder = Path.Combine(Resources.Folder, "StorageTests");
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "Localization.json"), "sub");
+        try
+        {
+            Assert.Equal("sub", Last(_storage.LoadAsset<string>(resource, _item, "StorageTests/Localization.json")).Data);
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
         Assert.Equal(File.ReadAllBytes(file), Last(_storage.LoadAsset<byte[]>(resource, _item, "Localization.json")).Data);
         Assert.Equal("Placeholder", Last(_storage.LoadAsset<Texture2D>(resource, _item, "Placeholder.png")).Data.name);
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Lorrorio.GMF.Flow;
 using UnityEngine;
 using UnityEngine.UI;
@@ -58,5 +59,19 @@ public class CooldownButtonTest : UiTest
         Assert.Equal((3, 7, 2), (started, steps, completed));
         Assert.False(overlay.enabled);
         Assert.True(go.GetComponent<Button>().interactable);
+
+        // Under a culture with a decimal comma the countdown keeps its decimals.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            EngineHost.Click("Button");
+            Frames(44);
+            Assert.Equal("1,54", count.text);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

@@ -69,12 +69,12 @@ namespace Lorrorio.ContentManager.Storage {
 		}
 			
 		/// <summary>
-		/// Directories are dropped as well as the extension, so "ui/icon.png" becomes "icon". The
-		/// configured item is not used.
+		/// Only the extension is dropped, so "ui/icon.png" becomes "ui/icon". The configured item is
+		/// not used.
 		/// </summary>
 		string GetPath(ConfiguredItem aConfiguredItem, string aAssetId) {
 			// remove file extension since resources will not load those
-			return Path.GetFileNameWithoutExtension(aAssetId);
+			return Path.ChangeExtension(aAssetId, null);
 		}
 	}
 }

@@ -252,9 +252,10 @@ namespace Lorrorio.GMF.Flow
 
         /// <summary>
         /// This produces a sample string such as "0.00" for 2 decimals, which is then used as the
-        /// format pattern. It relies on a '.' decimal separator under the current culture.
+        /// format pattern. It is written in the invariant culture, so its '.' is the pattern's
+        /// decimal point whatever the current culture.
         /// </summary>
-        private string NumberFormat { get { return string.Format("{0:F" + _decimalPlaces + "}", 0f); } }
+        private string NumberFormat { get { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F" + _decimalPlaces + "}", 0f); } }
 
         private Sequence _cooldownSequence;
         private bool _cooldownStarted;
@@ -289,8 +290,9 @@ namespace Lorrorio.GMF.Flow
         public void CancelCooldown()
         {
             // Complete(true) jumps to the end and fires the pending step callbacks and OnComplete,
-            // which re-enables the button. It requires a sequence to have been started at least
-            // once.
+            // which re-enables the button. A finished sequence may already be recycled, so it is
+            // only touched while the cooldown runs.
+            if (!_cooldownStarted) return;
             _cooldownSequence.Complete(true);
         }
 
@@ -300,6 +302,7 @@ namespace Lorrorio.GMF.Flow
         /// </summary>
         public void CancelCooldownNoCallbacks()
         {
+            if (!_cooldownStarted) return;
             _cooldownSequence.Complete(false);
             // Callbacks are suppressed here, so the reset that OnComplete would normally do is run
             // directly.
