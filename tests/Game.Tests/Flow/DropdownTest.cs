@@ -1,6 +1,7 @@
 using System.Linq;
 using Lorrorio.GMF.Flow;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -70,6 +71,14 @@ public class DropdownTest : FlowTest
         Assert.Equal("Green", picker.GetFirstSelectedOrDefault());
         Assert.Equal("Green", picker.ActiveOptionRoot.GetComponentInChildren<Text>().text);
         Assert.False(_content.gameObject.activeSelf);
+
+        // A listener saved with the dropdown, as the inspector saves one, comes with its copy.
+        GameObject seen = new GameObject("Seen");
+        picker.OnValueChanged.AddPersistentListener(System.Delegate.CreateDelegate(typeof(UnityAction<string>), seen, "set_name"));
+        Picker copy = Object.Instantiate(picker, picker.transform.parent);
+        Frames(1);
+        copy.SetAsActive(2);
+        Assert.Equal("Blue", seen.name);
     }
 
     private void Drag(float dy, int steps)

@@ -45,6 +45,7 @@ namespace Lorrorio.GMF.Flow {
     private TData[] _editorData = new TData[0];
 
     [Header("Event")]
+    [SerializeField]
     private ValueChangedEvent _onValueChanged = new ValueChangedEvent();
 
     private TItem _headerItem = null;
