@@ -105,6 +105,8 @@ public class FlowEngineTest : FlowTest
         Assert.False(StateReferenceEventDispatcher.Exists());
         StateReferenceEventDispatcher.Register(new Seen());
         Assert.Single(EngineHost.Log, l => l.Contains("Could not register Seen with StateReferenceEventDispatcher"));
+        GameObject.Find("[Global Event Dispatchers]").AddComponent<StateReferenceEventDispatcher>();
+        Assert.True(StateReferenceEventDispatcher.Exists());
     }
 
     [Fact]

@@ -82,8 +82,8 @@ namespace Lorrorio.GMF.Flow
             IGlobalEventDispatcher result;
             var label = typeof(TDerived);
             // A missing locator returns null without caching, so later calls search again once a
-            // locator has woken.
-            if (!sCachedDispatchers.TryGetValue(label, out result))
+            // locator has woken. A missing or destroyed dispatcher is looked for again as well.
+            if (!sCachedDispatchers.TryGetValue(label, out result) || !(result as UnityEngine.Object))
             {
                 var locator = ProxyComponent<GlobalEventDispatcherLocator>.Instance;
                 if (locator)
