@@ -48,6 +48,8 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { Calls.Add(call); }
 
+        protected void Remove(Delegate call) { Calls.Remove(call); }
+
         private List<Delegate> Calls { get { return m_Calls ?? (m_Calls = new List<Delegate>()); } }
 
         public void RemoveAllListeners() { Calls.Clear(); }
@@ -84,6 +86,8 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
+
+        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
     }

@@ -8,6 +8,12 @@ using Xunit;
 /// <summary>Dialogs shown and queued through their placeholders and the UI manager.</summary>
 public class DialogTest : FlowTest
 {
+    /// <summary>A dialog that declares a slot of its own, as a subclass does.</summary>
+    public class NoteDialog : UIDialog
+    {
+        public void Declare() { RegisterText("note", "Note"); }
+    }
+
     private static UIDialog.UIBehaviourKeyValuePair Slot(string key, UIBehaviour target)
     {
         return new UIDialog.UIBehaviourKeyValuePair { Key = key, Value = target };
@@ -78,6 +84,31 @@ public class DialogTest : FlowTest
         Assert.Single(Shown);
         Frames(4);
         Assert.Empty(Shown);
+
+        // A dialog given other data no longer calls the earlier data's callbacks.
+        UIDialog reused = Object.Instantiate(prefab);
+        reused.Data = first;
+        reused.Data = second;
+        reused.FireOnShowDialog();
+        Assert.Equal(new[] { "show", "remove" }, events);
+    }
+
+    [Fact]
+    public void ARepeatedKeyLeavesTheOtherKeysKnownAndADeclaredKeyIsKnownAtOnce()
+    {
+        StartFlow();
+        UIDialogData data = JsonUtility.FromJson<UIDialogData>("{\"_texts\":[{\"_key\":\"title\"},{\"_key\":\"title\"}],\"_buttons\":[{\"_key\":\"ok\"}]}");
+        Assert.True(data.IsKeyDefined("ok"));
+        UIDialog prefab = DialogPrefab();
+        Text title = prefab.GetComponentInChildren<Text>();
+        prefab.Set("_texts", new List<UIDialog.UIBehaviourKeyValuePair> { Slot("title", title), Slot("title", title) });
+        Assert.True(Object.Instantiate(prefab).IsKeyDefined("ok"));
+
+        NoteDialog note = new GameObject("Note").AddComponent<NoteDialog>();
+        note.Declare();
+        Assert.True(note.IsKeyDefined("note"));
+        note.Declare();
+        Assert.True(Object.Instantiate(note).IsKeyDefined("note"));
     }
 
     [Theory]

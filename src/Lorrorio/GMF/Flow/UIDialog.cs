@@ -152,6 +152,17 @@ namespace Lorrorio.GMF.Flow
 				// values.
 				if (_data != value)
 				{
+					// The earlier data's show and remove callbacks leave with it.
+					if (_data != null && null != _data.OnShow)
+					{
+						OnShow.RemoveListener(_data.OnShow.Invoke);
+					}
+
+					if (_data != null && null != _data.OnRemove)
+					{
+						OnRemove.RemoveListener(_data.OnRemove.Invoke);
+					}
+
 					_data = value;
 
 					UpdateFromData();
@@ -282,9 +293,10 @@ namespace Lorrorio.GMF.Flow
 			// lives in this same list.
 			if (!IsKeyDefined(key))
 			{
-				// The pair is added to the list only, not to the lookup, so AssignUI cannot find
-				// it until the lookup is rebuilt.
+				// The pair is added to the lookup as well, so AssignUI and a second registration
+				// find it before the lookup is rebuilt.
 				list.Add(new UIBehaviourKeyValuePair {Key = key, DisplayName = name, Constant = true});
+				_keyToReferences.Add(key, null);
 			}
 			else
 			{
@@ -414,15 +426,14 @@ namespace Lorrorio.GMF.Flow
 
 		void ISerializationCallbackReceiver.OnAfterDeserialize()
 		{
-			// A key repeated within or across lists makes Dictionary.Add throw, and the rest of
-			// the rebuild is skipped.
+			// A key repeated within or across lists maps to its last slot.
 			_keyToReferences = new Dictionary<string, UIBehaviour>();
 
 			if (null != _texts)
 			{
 				for (int i = 0; i < _texts.Count; ++i)
 				{
-					_keyToReferences.Add(_texts[i].Key, _texts[i].Value);
+					_keyToReferences[_texts[i].Key] = _texts[i].Value;
 				}
 			}
 
@@ -430,7 +441,7 @@ namespace Lorrorio.GMF.Flow
 			{
 				for (int i = 0; i < _sprites.Count; ++i)
 				{
-					_keyToReferences.Add(_sprites[i].Key, _sprites[i].Value);
+					_keyToReferences[_sprites[i].Key] = _sprites[i].Value;
 				}
 			}
 
@@ -438,7 +449,7 @@ namespace Lorrorio.GMF.Flow
 			{
 				for (int i = 0; i < _textures.Count; ++i)
 				{
-					_keyToReferences.Add(_textures[i].Key, _textures[i].Value);
+					_keyToReferences[_textures[i].Key] = _textures[i].Value;
 				}
 			}
 
@@ -446,7 +457,7 @@ namespace Lorrorio.GMF.Flow
 			{
 				for (int i = 0; i < _buttons.Count; ++i)
 				{
-					_keyToReferences.Add(_buttons[i].Key, _buttons[i].Value);
+					_keyToReferences[_buttons[i].Key] = _buttons[i].Value;
 				}
 			}
 		}

@@ -288,14 +288,14 @@ namespace Lorrorio.GMF.Flow
 
 		void ISerializationCallbackReceiver.OnAfterDeserialize()
 		{
-			// Rebuilt from scratch because the dictionary is not serialized. A repeated key across
-			// lists makes Add throw.
+			// Rebuilt from scratch because the dictionary is not serialized. A repeated key maps to
+			// its last entry.
 			_keyToListIndex = new Dictionary<string, int>();
 			if (_texts != null)
 			{
 				for (int i = 0; i < _texts.Count; ++i)
 				{
-					_keyToListIndex.Add(_texts[i].Key, i);
+					_keyToListIndex[_texts[i].Key] = i;
 				}
 			}
 
@@ -303,7 +303,7 @@ namespace Lorrorio.GMF.Flow
 			{
 				for (int i = 0; i < _sprites.Count; ++i)
 				{
-					_keyToListIndex.Add(_sprites[i].Key, i);
+					_keyToListIndex[_sprites[i].Key] = i;
 				}
 			}
 
@@ -311,7 +311,7 @@ namespace Lorrorio.GMF.Flow
 			{
 				for (int i = 0; i < _textures.Count; ++i)
 				{
-					_keyToListIndex.Add(_textures[i].Key, i);
+					_keyToListIndex[_textures[i].Key] = i;
 				}
 			}
 
@@ -319,7 +319,7 @@ namespace Lorrorio.GMF.Flow
 			{
 				for (int i = 0; i < _buttons.Count; ++i)
 				{
-					_keyToListIndex.Add(_buttons[i].Key, i);
+					_keyToListIndex[_buttons[i].Key] = i;
 				}
 			}
 		}
