@@ -60,6 +60,17 @@ namespace Lorrorio.GMF.Flow
                 _pressedTween = null;
             }
         }
+
+        /// <summary>
+        /// The sequence is never auto-killed, so it is killed with its object.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (_pressedTween != null)
+            {
+                _pressedTween.Kill();
+            }
+        }
         #endregion
 
         #region Event handlers
