@@ -48,6 +48,7 @@ namespace Lorrorio.ContentManager {
 					_itemLabelList.Add(string.Format("[{0}] [{1}]", assetBundleInfo.Id, assetBundleInfo.BundleLoadState.ToString()).PadRight(20, '.'));
 					switch (assetBundleInfo.BundleLoadState) {
 						case BundleLoadState.InProgress: {
+							_processingDateTime = DateTime.Now;
 							// Example: a progress of 0.456 is shown as [46%].
 							_itemLabelList.Add(string.Format("[{0}]", (Mathf.RoundToInt(assetBundleInfo.Progress * 100) + "%")));
 							_bodyLabelList.Add(string.Join(" ", _itemLabelList.ToArray()));
@@ -63,7 +64,7 @@ namespace Lorrorio.ContentManager {
 				}
 
 				// Any failure keeps the overlay drawn. Otherwise it draws only within 15 seconds
-				// of _processingDateTime.
+				// of _processingDateTime, the last time a bundle was seen in progress.
 				if (showBody || DateTime.Now - _processingDateTime < fadeTimeSpan) {
 					GUILayout.Label(_headerLabel);
 					for (var index = 0; index < _bodyLabelList.Count; index++) {

@@ -37,14 +37,17 @@ public class AssetBundleDebugTest : EngineTest
     }
 
     [Fact]
-    public void AfterItsWindowTheOverlayIsDrawnOnlyWhileABundleHasFailed()
+    public void TheOverlayIsDrawnWhileABundleLoadsOrHasFailedAndForItsWindowAfterALoad()
     {
         AssetBundleInfo music = new AssetBundleInfo { Id = "music", BundleLoadState = BundleLoadState.InProgress };
         Build(music);
-        _processingDateTimeField.SetValue(null, DateTime.Now);
+        _processingDateTimeField.SetValue(null, DateTime.Now.AddSeconds(-16));
         Frames(1);
         Assert.Equal(3, EngineHost.Labels.Count);
 
+        music.BundleLoadState = BundleLoadState.Success;
+        Frames(1);
+        Assert.Equal(2, EngineHost.Labels.Count);
         _processingDateTimeField.SetValue(null, DateTime.Now.AddSeconds(-16));
         Frames(1);
         Assert.Equal(new[] { "" }, EngineHost.Labels);
