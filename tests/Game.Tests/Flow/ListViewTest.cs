@@ -69,6 +69,9 @@ public class ListViewTest : FlowTest
         Assert.Equal(("N4", 4), (picked.Substring(0, 2), _list.SelectedIndex));
         Assert.Equal("N4 *", Rows[2]);
         Assert.Equal("N4", _list.SelectedData);
+
+        // The rows' index ranges: one inside another overlaps it.
+        Assert.True(new IndexInterval(5, 7).Overlaps(new IndexInterval(4, 9)));
     }
 
     [Fact]

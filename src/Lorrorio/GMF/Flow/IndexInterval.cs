@@ -60,10 +60,13 @@ namespace Lorrorio.GMF.Flow
                 FirstIndex <= other.LastIndex;
         }
 
+        /// <summary>
+        /// Either side check, or this lying inside other, as with [5, 7] against [4, 9].
+        /// </summary>
         public bool Overlaps(IndexInterval other)
         {
             return other != null &&
-                (OverlapsOnLeftOf(other) || OverlapsOnRightOf(other));
+                (OverlapsOnLeftOf(other) || OverlapsOnRightOf(other) || IsSubRangeOf(other));
         }
 
         public override bool Equals(object obj)
