@@ -26,10 +26,9 @@ namespace Lorrorio.Core {
 		/// that step never runs twice.
 		/// </summary>
 		public bool Prime() {
-			_prime = true;
-			
 			// Ensure task is initialized
 			bool task_next = _task.MoveNext();
+			_prime = task_next;
 			
 			// part of task has been executed
 			_done = !task_next;

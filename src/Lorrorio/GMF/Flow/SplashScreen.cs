@@ -201,7 +201,9 @@ namespace Lorrorio.GMF.Flow
             }
             else
             {
-                // At the end of the sequence the timer is stopped so SetNext is not called again.
+                // At the end of the sequence the timer is stopped and the index moves past the last
+                // root, so neither the timer nor a click calls SetNext again.
+                _currentIndex = _roots.Length;
                 StopCoroutine(Routine);
                 StartCoroutine(OnDone());
             }

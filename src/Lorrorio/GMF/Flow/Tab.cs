@@ -62,6 +62,12 @@ namespace Lorrorio.GMF.Flow
                         _selected = _toggle.isOn;
                     }
 
+                    // A refused change leaves the tab as it was, so no callback runs.
+                    if (_selected != value)
+                    {
+                        return;
+                    }
+
                     FireCallbacks();
 
                     // The flag is set after the callbacks run, so OnSelectedFirstTime fires on the

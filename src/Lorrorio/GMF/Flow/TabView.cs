@@ -594,8 +594,10 @@ namespace Lorrorio.GMF.Flow
                     NextTab();
                 }
 
-                // Dragging stays true on this path, so the next toggle change skips the pre-jump
-                // in OnToggleValueChanged.
+                // The toggle change above skipped the pre-jump in OnToggleValueChanged; the flags
+                // are cleared so a later press gets it again.
+                Swiping = false;
+                Dragging = false;
                 return;
             }
 
