@@ -34,6 +34,9 @@ public class MusicPlayer : IndestructibleSingletonBehaviour<MusicPlayer>
 
     public void Play(float volume01 = 1.0f, float fadeDuration = 0.5f)
     {
+        // A pending stop or fade is dropped, so it cannot halt the clip this call plays.
+        StopAllCoroutines();
+        _settingVolume01 = false;
 		StartCoroutine(PlayCR(GetRandomClip(), volume01, fadeDuration));
     }
 

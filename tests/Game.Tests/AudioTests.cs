@@ -31,6 +31,17 @@ public class AudioTests : EngineTest
         Frames(20);
         Assert.False(source.isPlaying);
         Assert.Equal(0f, source.volume);
+
+        // Played again while a stop still fades out, the same clip plays on.
+        player.Set("_clips", new[] { source.clip });
+        player.Play(0.5f, 0.5f);
+        Frames(20);
+        player.Stop(0.5f);
+        Frames(5);
+        player.Play(0.5f, 0.5f);
+        Frames(40);
+        Assert.True(source.isPlaying);
+        Assert.Equal(0.5f, source.volume);
     }
 
     [Fact]
