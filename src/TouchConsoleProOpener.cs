@@ -168,8 +168,7 @@ public class TouchConsoleProOpener : MonoBehaviour
             currentTouchMask |= Corners.TopRight;
         }
 
-        // Every bit in the mask must be set. A mask of None always passes, so any touch, or none,
-        // keeps the timer running.
-        return ( cornerMask & currentTouchMask ) == cornerMask;
+        // Every bit in the mask must be set. A mask of None names no corner, so it never passes.
+        return cornerMask != Corners.None && ( cornerMask & currentTouchMask ) == cornerMask;
     }
 }

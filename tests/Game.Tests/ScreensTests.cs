@@ -135,6 +135,11 @@ public class ScreensTests : EngineTest
     public void AHoldInTheConsoleCornerForItsTimeOpensTheConsole()
     {
         BootToMenu();
+        // With no corner named, no touch opens it.
+        TouchConsoleProOpener opener = Object.FindObjectOfType<TouchConsoleProOpener>().Set("_corners", TouchConsoleProOpener.Corners.None);
+        EngineHost.Run(Screens.ConsoleTouchTime + 0.1f);
+        Assert.False(DebugConsole.IsVisible);
+        opener.Set("_corners", TouchConsoleProOpener.Corners.TopLeft);
         Run("tap 50 1850 1");
         Assert.False(DebugConsole.IsVisible);
         Run("tap 50 1850 " + (Screens.ConsoleTouchTime + 0.1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
