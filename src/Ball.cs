@@ -146,9 +146,10 @@ public class Ball : MonoBehaviour
 			yield return null;
 		}
 
-		// Setup resets animation and sets Animating false, so it is set true again below via the
-		// coroutine's end only.
+		// Setup resets animation and sets Animating false, so it is set true again here until the
+		// out clip ends.
 		Setup(newData);
+		Animating = true;
 
 		if (vfx != null)
 		{

@@ -98,6 +98,7 @@ public class BoardTests : EngineTest
         Assert.Equal("2", caption.text);
         EngineHost.Run(Prefabs.ClipLength);
         Assert.Equal("4", caption.text);
+        Assert.True(ball.Animating);
         Assert.False(ball.transform.Find("Overlay").gameObject.activeSelf);
         Assert.Single(Object.FindObjectsOfType<AutoVFX>());
         EngineHost.Run(Prefabs.ClipLength + 0.1f);
