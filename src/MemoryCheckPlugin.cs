@@ -11,7 +11,8 @@ public class MemoryCheckPlugin {
 	public static long getExternalAvailableSpaceInBytes () {
 		long megaBytes = 0;
 
-		var memoryCheck = new AndroidJavaClass("com.example.memorycheck.MemoryCheck");
+		// The Java class wrapper is made once and kept in the static field.
+		memoryCheck = memoryCheck ?? new AndroidJavaClass("com.example.memorycheck.MemoryCheck");
 		megaBytes = memoryCheck.CallStatic<long>("getExternalAvailableSpaceInBytes");
 		
 		return megaBytes;

@@ -86,9 +86,8 @@ public class MenuResults : Menu {
 
         // double xp
         _doubleXP.gameObject.SetActive(ld.XPData.GetLevel(pd.XP) < ld.XPData.GetMaxLevel());
-        // Reads interactable rather than active, so the value label follows the button's inspector
-        // state, not the max-level check above.
-        _doubleXPValue.gameObject.SetActive(_doubleXP.interactable);
+        // The value label is shown with the button, so it follows the max-level check above.
+        _doubleXPValue.gameObject.SetActive(_doubleXP.gameObject.activeSelf);
         _doubleXPValue.text = _gr.XP.ToString();
         _doubleXPTag.SetActive(false);
 

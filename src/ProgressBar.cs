@@ -46,7 +46,7 @@ public class ProgressBar : MonoBehaviour {
 			yield return null;
 		}
 		Animating = true;
-		float from = _image.fillAmount;
+		float from = _type == Type.filled ? _image.fillAmount : _type == Type.scaleH ? transform.localScale.x : transform.localScale.y;
 		float to = value01;
 		// The duration scales with the distance: time 2 moving from 0.25 to 0.75 gives 1 second.
 		Duration delay = new Duration(time * Mathf.Abs(from - to), false);

@@ -88,9 +88,11 @@ public class ProgressMonitor : MonoBehaviour {
         _endless = gc.Endless;
         _hud.SetEndless(_endless);
         Score = gc.Score;
-        // Writes the field directly, skipping the setter's animation, VFX and game update on load.
+        // Writes the field directly, skipping the setter's triggers, VFX and game update on load;
+        // the HUD and the animator's lap count are set as the setter sets them.
         _laps = gc.Laps;
-        _hud.SetLaps(_laps);
+        _hud.SetLaps(Mathf.Max(_laps, 0));
+        _animator.SetInteger(_lapsParam, _laps);
         Multiplier = Mathf.Max(gc.Multiplier, 1);
         MultiplierTimer = gc.MultiplierTimer;
     }

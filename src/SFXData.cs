@@ -26,6 +26,11 @@ public class SFXData
         {
             // Random pitch between min and max. The default of 1 to 1 keeps the pitch unchanged.
             float randomPitchMod = UnityEngine.Random.Range( _minPitch, _maxPitch );
+            // A looping effect played again first gives back the source it still loops on.
+            if (_loop)
+            {
+                Stop();
+            }
             _sourceUsed = SFXPlayer.Instance.Play(clip, randomPitchMod, _loop, _game, _voice);
             SetVolume01(volume01);
         }
@@ -36,8 +41,9 @@ public class SFXData
         if (SFXPlayer.Exists)
         {
             SFXPlayer.Instance.Stop(_sourceUsed);
-            // Resets the remembered source to full volume for later reuse.
+            // Resets the remembered source to full volume for later reuse, then forgets it.
             SetVolume01(1f);
+            _sourceUsed = null;
         }
     }
 
