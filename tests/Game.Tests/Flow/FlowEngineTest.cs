@@ -1,7 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Lorrorio.GMF.Flow;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -40,16 +38,6 @@ public class FlowEngineTest : FlowTest
         public void OnWillHide(UIStateReference s) { Events.Add("will hide " + s.Id); }
         public void OnHidden(UIStateReference s) { Events.Add("hidden " + s.Id); }
         public void OnNoChange(UIStateReference s) { Events.Add("no change " + s.Id); }
-    }
-
-    public FlowEngineTest()
-    {
-        // Each run starts with fresh statics in the engine; the dispatchers' lookup caches are the ones that
-        // would outlive the engine's reset here.
-        foreach (System.Type dispatcher in new[] { typeof(StateReferenceEventDispatcher), typeof(TickDispatcher) })
-        {
-            ((IDictionary)dispatcher.BaseType.GetField("sCachedDispatchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        }
     }
 
     private static BootSequenceData Boot(params SceneResource[] scenes)
