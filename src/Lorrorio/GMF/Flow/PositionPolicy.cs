@@ -76,24 +76,24 @@ namespace Lorrorio.GMF.Flow
 
             var sizeRatio = Mathf.Abs(size.y / size.x);
 
-            var wW = size.x;
+            var w = size.x;
             var h = size.y;
 
             // A 45-degree direction steps by the shorter side on both axes. For example, a 200x100
             // rect gives (100,100) before signs are applied.
-            if (wW < h && ratio == 1)
+            if (w < h && ratio == 1)
             {
-                delta.x = wW;
-                delta.y = wW;
+                delta.x = w;
+                delta.y = w;
             }
-            else if (wW > h && ratio == 1)
+            else if (w > h && ratio == 1)
             {
                 delta.x = h;
                 delta.y = h;
             }
             else if (ratio == sizeRatio)
             {
-                delta.x = wW;
+                delta.x = w;
                 delta.y = h;
             }
             else if (ratio < sizeRatio)
