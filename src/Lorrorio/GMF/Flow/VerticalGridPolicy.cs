@@ -71,14 +71,14 @@ namespace Lorrorio.GMF.Flow
         {
             var postDelta = GetItemDelta(item);
             var localIndex = item.Index % _elementsPerRow;
-            var columnIndex = Mathf.FloorToInt(item.Index / _elementsPerRow);
-            var visibleColumn = Mathf.FloorToInt(visibleElements.FirstIndex / _elementsPerRow);
-            var fullFirstColumn = visibleElements.FirstIndex % _elementsPerRow == 0;
+            var rowIndex = Mathf.FloorToInt(item.Index / _elementsPerRow);
+            var visibleRow = Mathf.FloorToInt(visibleElements.FirstIndex / _elementsPerRow);
+            var fullFirstRow = visibleElements.FirstIndex % _elementsPerRow == 0;
             // A partly visible first row is skipped for numbering. For example, with 4 per row and
             // FirstIndex 5, row 2 becomes 0 and row 1 becomes -1.
-            var firstFullIndex = visibleColumn + (fullFirstColumn ? 0 : 1);
-            var visibleColumnIndex = columnIndex - firstFullIndex;
-            item.RTransform.localPosition = (visibleColumnIndex - offset) * postDelta;
+            var firstFullIndex = visibleRow + (fullFirstRow ? 0 : 1);
+            var visibleRowIndex = rowIndex - firstFullIndex;
+            item.RTransform.localPosition = (visibleRowIndex - offset) * postDelta;
             item.RTransform.localPosition += localIndex * new Vector3(item.RTransform.GetWidth() + _horizontalSpacing, 0);
         }
 
