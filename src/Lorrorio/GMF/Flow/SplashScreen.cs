@@ -139,8 +139,8 @@ namespace Lorrorio.GMF.Flow
 
         private int GetNextIndex()
         {
-            var currentIndex = _currentIndex + 1;
-            for (int i = currentIndex; i < _roots.Length; i++)
+            var startIndex = _currentIndex + 1;
+            for (int i = startIndex; i < _roots.Length; i++)
             {
                 GameObject obj = _roots[i];
                 if (obj != null)
