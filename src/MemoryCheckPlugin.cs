@@ -9,13 +9,9 @@ public class MemoryCheckPlugin {
 	/// needs an Android player.
 	/// </summary>
 	public static long getExternalAvailableSpaceInBytes () {
-		long megaBytes = 0;
-
 		// The Java class wrapper is made once and kept in the static field.
 		memoryCheck = memoryCheck ?? new AndroidJavaClass("com.example.memorycheck.MemoryCheck");
-		megaBytes = memoryCheck.CallStatic<long>("getExternalAvailableSpaceInBytes");
-		
-		return megaBytes;
+		return memoryCheck.CallStatic<long>("getExternalAvailableSpaceInBytes");
 	}
 
 	public static long getUsedMemoryInBytes () {		

@@ -154,8 +154,7 @@ public class MenuMain : Menu
 
             if ( !canUseFreeNow )
             {
-                DateTime till = pData.FreeEndlessGameTimeStamp;
-                DateTime targetTime = till.AddSeconds( lbData.AdsData.EndlessMinSecondsDelay );
+                DateTime targetTime = pData.FreeEndlessGameTimeStamp.AddSeconds( lbData.AdsData.EndlessMinSecondsDelay );
                 TimeSpan wait = targetTime - DateTime.Now;
                 string timeText = string.Empty;
 
