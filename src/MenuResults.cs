@@ -127,7 +127,7 @@ public class MenuResults : Menu {
             // Float division so a score below the high score gives a fraction, e.g. 800 / 1000 =
             // 0.8 compared with the ratio. A high score of zero yields infinity or NaN instead of
             // throwing.
-            if (((float)_gr.Score / (float)highScore) >= ld.RateMinHighScoreRatio)
+            if (((float)_gr.Score / highScore) >= ld.RateMinHighScoreRatio)
             {
                 // Stored before showing the dialog so the interval restarts whatever the player
                 // chooses.
