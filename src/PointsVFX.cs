@@ -18,10 +18,10 @@ public class PointsVFX : MonoBehaviour {
         _animation = GetComponent<Animation>();
     }
 
-    public static PointsVFX Create(PointsVFX prefab, int points, Vector3 wordlPos) {
+    public static PointsVFX Create(PointsVFX prefab, int points, Vector3 worldPos) {
         // Taken from the shared pool and returned to it when the spawn animation ends.
         GameObject go = GamePool.Instance.Get(prefab.gameObject, 4);
-        return go.GetComponent<PointsVFX>().Setup(points, wordlPos);
+        return go.GetComponent<PointsVFX>().Setup(points, worldPos);
     }
 
     private PointsVFX Setup(int points, Vector3 worldPos) {

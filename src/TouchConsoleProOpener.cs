@@ -135,7 +135,7 @@ public class TouchConsoleProOpener : MonoBehaviour
         Corners currentTouchMask = Corners.None;
         // Far-side bound for the right and top edges. For example, a threshold of 0.2 on a 1000 px
         // wide screen gives x < 200 for left and x > 800 for right.
-        float threshold2 = 1.0f - this._touchThreshold;
+        float farThreshold = 1.0f - this._touchThreshold;
 
         // Only the first touch is read, so a mask naming two or more corners needs one touch
         // inside all of them at once. That can only happen when the threshold is above 0.5 and the
@@ -150,20 +150,20 @@ public class TouchConsoleProOpener : MonoBehaviour
             currentTouchMask |= Corners.BottomLeft;
         }
 
-        if ( touchPosition.x > Screen.width * threshold2
+        if ( touchPosition.x > Screen.width * farThreshold
              && touchPosition.y < Screen.height * this._touchThreshold )
         {
             currentTouchMask |= Corners.BottomRight;
         }
 
         if ( touchPosition.x < Screen.width * this._touchThreshold
-             && touchPosition.y > Screen.height * threshold2 )
+             && touchPosition.y > Screen.height * farThreshold )
         {
             currentTouchMask |= Corners.TopLeft;
         }
 
-        if ( touchPosition.x > Screen.width * threshold2
-             && touchPosition.y > Screen.height * threshold2 )
+        if ( touchPosition.x > Screen.width * farThreshold
+             && touchPosition.y > Screen.height * farThreshold )
         {
             currentTouchMask |= Corners.TopRight;
         }
