@@ -19,7 +19,7 @@ public class GamePool : SingletonBehaviour<GamePool> {
 		_transform.position = Constants.OutOfWorldVector;
 	}
 
-	public GameObject Get(GameObject go, int poolSize = 4) {
+	public GameObject Get(GameObject go, int poolSize = Constants.DefaultPoolSize) {
 		if(go != null) {
 			// Keyed by name, so different prefabs with the same name share one pool. poolSize
 			// applies only when the pool is created.
