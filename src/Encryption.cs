@@ -15,8 +15,7 @@ public static class Encryption {
 
 	public static string GenerateHashString(string s) {
 		byte[] hashBytes = _hmac.ComputeHash(Encoding.UTF8.GetBytes(s));
-		string hashString = System.Convert.ToBase64String(hashBytes);
-		return hashString;
+		return System.Convert.ToBase64String(hashBytes);
 	}
 
 	public static bool VerifyHash(string s, string hashString) {
