@@ -62,7 +62,7 @@ namespace Lorrorio.GMF.Flow
 
         private static void LoadConfig()
         {
-            var path = "Assets/Resources/FlowConfiguration_DoNotDelete.asset";
+            var path = FlowEngineConfiguration.kAutoCreateLocation;
             // Resources.Load takes a path relative to a Resources folder with no extension, so
             // "Assets/Resources/X.asset" becomes "X".
             path = path.Replace("Assets/Resources/", string.Empty).Replace(".asset", string.Empty);
