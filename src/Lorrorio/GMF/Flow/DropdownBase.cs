@@ -310,8 +310,7 @@ namespace Lorrorio.GMF.Flow {
     }
 
     private Canvas[] GetCanvases() {
-      var canvases = GetComponentsInParent<Canvas>();
-      return canvases;
+      return GetComponentsInParent<Canvas>();
     }
     #region Interfaces
     void IPointerClickHandler.OnPointerClick(PointerEventData eventData) {
