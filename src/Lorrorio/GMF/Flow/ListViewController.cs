@@ -176,27 +176,26 @@ namespace Lorrorio.GMF.Flow
 
         public void AddRangeData(System.Collections.Generic.List<T> range)
         {
-            bool wasEmpty = false;
+            bool hadData = false;
             if(range != null && range.Count > 0)
             {
                 _data.AddRange(range);
-                // The counts differ only if data was already present, so despite its name the flag
-                // is true when the list was not empty.
-                wasEmpty = _data.Count != range.Count;
+                // The counts differ only if data was already present.
+                hadData = _data.Count != range.Count;
             }
-            OnDataChanged(wasEmpty);
+            OnDataChanged(hadData);
             ResetList();
         }
 
         public void AddRangeData(T[] range)
         {
-            bool wasEmpty = false;
+            bool hadData = false;
             if (range != null && range.Length > 0)
             {
                 _data.AddRange(range);
-                wasEmpty = _data.Count != range.Length;
+                hadData = _data.Count != range.Length;
             }
-            OnDataChanged(wasEmpty);
+            OnDataChanged(hadData);
             ResetList();
         }
 
