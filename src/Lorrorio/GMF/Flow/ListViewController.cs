@@ -277,29 +277,29 @@ namespace Lorrorio.GMF.Flow
                 // can be visible.
                 while(_child.Count > max)
                 {
-                    var tempObj = _child[_child.Count - 1];
-                    _child.Remove(tempObj);
-                    Destroy(tempObj);
+                    var lastChild = _child[_child.Count - 1];
+                    _child.Remove(lastChild);
+                    Destroy(lastChild);
                 }
             }
             else if(_child.Count < max)
             {
                 while (_child.Count < max)
                 {
-                    var obj = Instantiate(_itemPrefab) as GameObject;
-                    var listViewItem = obj.GetComponent<TViewItem>();
+                    var child = Instantiate(_itemPrefab) as GameObject;
+                    var listViewItem = child.GetComponent<TViewItem>();
                     listViewItem.Selected = false;
                     listViewItem.Controller = this;
-                    var rectTransform = obj.transform as RectTransform;
+                    var rectTransform = child.transform as RectTransform;
                     rectTransform.SetParent(_content);
                     rectTransform.SetWidth(_content.GetWidth());
                     rectTransform.SetDefaultScale();
-                    Vector3 objZ = rectTransform.localPosition;
+                    Vector3 localPosition = rectTransform.localPosition;
                     // Z is reset so an instantiated row does not inherit a depth offset that would
                     // move it out of the canvas plane.
-                    objZ.z = 0;
-                    rectTransform.localPosition = objZ;
-                    _child.Add(obj);
+                    localPosition.z = 0;
+                    rectTransform.localPosition = localPosition;
+                    _child.Add(child);
                 }
             }
 
@@ -314,9 +314,9 @@ namespace Lorrorio.GMF.Flow
                     rectTransform.SetParent(_content);
                     rectTransform.SetWidth(_content.GetWidth());
                     rectTransform.SetDefaultScale();
-                    Vector3 objZ = rectTransform.localPosition;
-                    objZ.z = 0;
-                    rectTransform.localPosition = objZ;
+                    Vector3 localPosition = rectTransform.localPosition;
+                    localPosition.z = 0;
+                    rectTransform.localPosition = localPosition;
                     rectTransform.SetLeftTopPosition(Vector2.zero);
                 }
             }
