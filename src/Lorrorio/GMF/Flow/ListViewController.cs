@@ -286,7 +286,7 @@ namespace Lorrorio.GMF.Flow
             {
                 while (_child.Count < max)
                 {
-                    var child = Instantiate(_itemPrefab) as GameObject;
+                    var child = Instantiate(_itemPrefab);
                     var listViewItem = child.GetComponent<TViewItem>();
                     listViewItem.Selected = false;
                     listViewItem.Controller = this;
@@ -309,7 +309,7 @@ namespace Lorrorio.GMF.Flow
             {
                 if (_noItemPrefab != null && _noItemChild == null)
                 {
-                    _noItemChild = Instantiate(_noItemPrefab) as GameObject;
+                    _noItemChild = Instantiate(_noItemPrefab);
                     var rectTransform = _noItemChild.transform as RectTransform;
                     rectTransform.SetParent(_content);
                     rectTransform.SetWidth(_content.GetWidth());
