@@ -80,15 +80,15 @@ namespace Lorrorio.GMF.Flow
         protected static T GetDispatcher<T>() where T : class
         {
             IGlobalEventDispatcher result;
-            var label = typeof(TDerived);
+            var dispatcherType = typeof(TDerived);
             // A missing locator returns null without caching, so later calls search again once a
             // locator has woken. A missing or destroyed dispatcher is looked for again as well.
-            if (!sCachedDispatchers.TryGetValue(label, out result) || !(result as UnityEngine.Object))
+            if (!sCachedDispatchers.TryGetValue(dispatcherType, out result) || !(result as UnityEngine.Object))
             {
                 var locator = ProxyComponent<GlobalEventDispatcherLocator>.Instance;
                 if (locator)
                 {
-                    sCachedDispatchers[label] = result = ProxyComponent<GlobalEventDispatcherLocator>.Instance.Get<TDerived>();
+                    sCachedDispatchers[dispatcherType] = result = ProxyComponent<GlobalEventDispatcherLocator>.Instance.Get<TDerived>();
                 }
                 else
                 {
