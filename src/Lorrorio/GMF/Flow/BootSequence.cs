@@ -249,11 +249,11 @@ namespace Lorrorio.GMF.Flow
                 if (string.IsNullOrEmpty(path))
                     continue;
 
-                var tr = new GameObject(path);
+                var child = new GameObject(path);
                 if (root != null)
-                    tr.transform.SetParent(root);
+                    child.transform.SetParent(root);
 
-                root = tr.transform;
+                root = child.transform;
             }
 
             return root;
